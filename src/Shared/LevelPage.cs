@@ -605,7 +605,7 @@ namespace Shared
 			TotalStars = 0;
 
 
-			_ballon_position = new Vector2(MainPage.ran.Next(-100,GamePlay.Instance.Device_Width+100),GamePlay.Instance.Device_Height/2);
+			_ballon_position = new Vector2(MainPage.ran.Next(-100,Device_Width+100),Device_Height/2);
 			_balloon.Initialize(true);
 			base.ReInitialize ();
 		}
@@ -1114,7 +1114,7 @@ namespace Shared
 								// The booster hit boxes use different layouts per orientation, and
 								// these must stay in step with the positions used by the drawing
 								// code.
-								if(screenManager.screen_orientation == ScreenOrientation.Landscape)
+								if(screenManager.screen_orientation == ScreenManager.Orientation.Portrait)
 								{
 									button_width = (int)( _textures[2].Width*0.6f);
 									button_height = (int)( _textures[2].Height*0.6f);

@@ -9,7 +9,7 @@ using Shared;
 using MonoGame.Extended.BitmapFonts;
 using Android.Content;
 using TweenAccesors;
-using Toy_Blast.DBHelper;
+using DBHelper;
 using TweenEngine;
 
 namespace Toy_Blast

@@ -1,17 +1,12 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
 using Shared;
-using Shared.Code_Files;
-using Pet_Blast_Block_Game;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Input.Touch;
-using Pet_Blast_Block_Game.Code_Files;
 
 namespace Toy_Blast.Code_Files
 {

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework;
+
+namespace SpriteReader
+{
+	/// <summary>
+	/// A property list read from an Apple plist XML file: dict gives a PList, string a string,
+	/// true/false a bool, integer an int, real a float and array a List of object.
+	/// </summary>
+	public class PList : Dictionary<string, object>
+	{
+		public void Load(string file)
+		{
+			using (Stream stream = Toy_Blast.Activity1._instance.Assets.Open(file))
+			{
+				Load(stream);
+			}
+		}
+
+		public void Load(Stream stream)
+		{
+			Clear();
+			Fill(this, XDocument.Load(stream).Root.Element("dict"));
+		}
+
+		// A dict holds key elements, each followed by its value element.
+		static void Fill(PList dict, XElement element)
+		{
+			List<XElement> items = element.Elements().ToList();
+			for (int i = 0; i + 1 < items.Count; i += 2)
+			{
+				dict[items[i].Value] = Value(items[i + 1]);
+			}
+		}
+
+		static object Value(XElement element)
+		{
+			switch (element.Name.LocalName)
+			{
+			case "dict":
+				PList dict = new PList();
+				Fill(dict, element);
+				return dict;
+			case "array":
+				return element.Elements().Select(Value).ToList();
+			case "true":
+				return true;
+			case "false":
+				return false;
+			case "integer":
+				return int.Parse(element.Value, CultureInfo.InvariantCulture);
+			case "real":
+				return float.Parse(element.Value, CultureInfo.InvariantCulture);
+			default:
+				return element.Value;
+			}
+		}
+	}
+
+	/// <summary>
+	/// One frame of a sprite sheet, from a rect string "{{x,y},{w,h}}". A rotated frame is stored
+	/// turned a quarter clockwise in the sheet, so its source swaps width and height and it is
+	/// drawn turned back by -90 degrees. The two last flags are not used by the frame.
+	/// </summary>
+	public class SpriteFrame
+	{
+		public Rectangle _source;
+		public float angle;
+		public Vector2 center;
+
+		public SpriteFrame(string rect, bool rotated, bool flag1, bool flag2)
+		{
+			int[] v = rect.Split(new char[] { '{', '}', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => (int)float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			_source = rotated ? new Rectangle(v[0], v[1], v[3], v[2]) : new Rectangle(v[0], v[1], v[2], v[3]);
+			angle = rotated ? MathHelper.ToRadians(-90) : 0;
+			center = new Vector2(_source.Width / 2f, _source.Height / 2f);
+		}
+	}
+}
