@@ -6,8 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using Toy_Blast;
 using TweenAccesors;
 using TweenEngine;
-using Android.Widget;
-using Android.Views;
 
 
 namespace Toy_Blast

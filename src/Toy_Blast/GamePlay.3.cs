@@ -8,19 +8,11 @@ using TweenEngine;
 using System;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Media;
-using Xamarin.Facebook.Applinks;
-using MonoGame.Extended.Tweening;
-using MonoGame.Extended.Sprites;
 using MonoGame.Extended.BitmapFonts;
-using Pet_Blast_Merging.GameScreens;
-using Pet_Blast_Rescue.Script.Code_Files;
-using Toy_Blast.Code_Files.ScreenMapping;
 using Toy_Blast.Code_Files;
 using Shared;
 using TweenAccesors;
 using Android.Gms.Ads;
-using ClassLibrary1;
-using Pet_Blast_Block_Game.GameScreens.HelperScreens.Boosters;
 
 namespace Toy_Blast
 {
@@ -771,7 +763,7 @@ namespace Toy_Blast
 
         public void ColorBlastCode(int rowIndex, int colIndex, string color, bool canTypeChange = false,bool isRingToolUse=false)
         {
-            _list_of_color_blast.Add(new Color_Blast(rowIndex, colIndex, color, ""));
+            _list_of_color_blast.Add(new Color_Blast(rowIndex, colIndex, color, "") { is_ring_tool = isRingToolUse });
             int resource_collected_id = -1;
             if (_Bubble_matrix[rowIndex, colIndex]) {
                 if (ResourcesToCollect("Bubble", out resource_collected_id))

@@ -53,8 +53,9 @@ namespace Toy_Blast.Tests
 
         public void Tap(float x, float y)
         {
-            object state = typeof(GameWindow).GetProperty("TouchPanelState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.Window);
-            MethodInfo add = state.GetType().GetMethod("AddEvent", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            object state = typeof(GameWindow).GetField("TouchPanelState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.Window);
+            MethodInfo add = state.GetType().GetMethod("AddEvent", BindingFlags.Instance | BindingFlags.NonPublic,
+                new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) });
             touch_id++;
             add.Invoke(state, new object[] { touch_id, TouchLocationState.Pressed, new Vector2(x, y) });
             Frames(2);

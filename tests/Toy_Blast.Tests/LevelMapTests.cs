@@ -20,15 +20,18 @@ namespace Toy_Blast.Tests
         }
 
         /// <summary>From MainPage through its play button to the map, the marker walked in.</summary>
-        private void OpenMap(int newestLevel)
+        private void OpenMap(int newestLevel, bool marker = true)
         {
             MainPage.UpdateDatabaseInfo(0, newestLevel, 1, MainPage.TotalCoins);
             MainPage.Instance.Initialize();
             game.Screens.setCurrentScreen(MainPage.Instance, false, false);
             game.Tap(240, 400);
             Assert.Same(map, game.Screens.CurrentScreen);
-            game.Until(() => map.isPlayScreen);
-            map.onBackKey();
+            if (marker)
+            {
+                game.Until(() => map.isPlayScreen);
+                map.onBackKey();
+            }
         }
 
         private int Episode { get { return GameFixture.Field<int>(map, "current_episode"); } }
@@ -111,15 +114,16 @@ namespace Toy_Blast.Tests
         }
 
         [Theory]
-        [InlineData(25, 1, 25)]
-        [InlineData(26, 2, 1)]
-        [InlineData(1155, 56, 18)]
-        [InlineData(1200, 56, 18)]
-        public void NewestLevelMapsToItsEpisodeAndNode(int level, int episode, int node)
+        [InlineData(25, 1, 25, true)]
+        [InlineData(26, 2, 1, true)]
+        [InlineData(1155, 56, 18, true)]
+        [InlineData(1200, 56, 18, false)]
+        public void NewestLevelMapsToItsEpisodeAndNode(int level, int episode, int node, bool marker)
         {
-            OpenMap(level);
+            OpenMap(level, marker);
             Assert.Equal(episode, Episode);
             Assert.Equal(node, LevelPage.actualLevel);
+            Assert.Equal(marker ? 1f : 0f, GameFixture.Field<float>(map, "icon_transparency"));
         }
 
         [Fact]
