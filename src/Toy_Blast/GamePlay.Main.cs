@@ -13,11 +13,11 @@ using TweenEngine;
 namespace Toy_Blast
 {
     /// <summary>
-    /// The play screen's state and frame loop. A tap clears a group or fires a special; while
-    /// rockets fly, bombs wind up and magnets pull, nothing falls; then pieces fall and refill
-    /// (SetMoveIndexMatrix, NewBlock) until the board settles, and MatrixUpdate decides what
-    /// comes next: bonus time and the win, the extra-moves offer and the loss, a shuffle, or
-    /// the next move (with the level's next tutorial steps).
+    /// The play screen's state and frame loop. A tap clears a group, fires a special or uses the
+    /// tray booster picked (no move spent); while rockets fly, bombs wind up and magnets pull,
+    /// nothing falls; then pieces fall and refill (SetMoveIndexMatrix, NewBlock) until the board
+    /// settles, and MatrixUpdate decides what comes next: bonus time and the win, the extra-moves
+    /// offer and the loss, a shuffle, or the next move (with the level's next tutorial step).
     /// </summary>
     internal sealed partial class GamePlay : GameScreen
     {
@@ -74,7 +74,7 @@ namespace Toy_Blast
         internal bool[,] _Bubble_matrix, _is_toy_matrix;
         internal int[,] _bombMovesMatrix, temp_move_index_matrix;
         internal Queue<char>[] drops;
-        internal List<int[]> help_steps = new List<int[]>();
+        internal List<int> help_steps = new List<int>();
         internal Dictionary<string, ImageData> _image_mapping_data = new Dictionary<string, ImageData>();
         Dictionary<string, Vector3> toy_string_to_list_index = new Dictionary<string, Vector3>();
         List<GamePets> _listof_toys = new List<GamePets>();
@@ -92,7 +92,7 @@ namespace Toy_Blast
             _listOfRotor = new List<Fixed_Items>(), _listOfStatue = new List<Fixed_Items>();
         List<KeyValuePair<string, TweenTexture2D>> _shuffle = new List<KeyValuePair<string, TweenTexture2D>>();
 
-        bool[] is_power_active = { true, true, true, true, true };
+        bool[] is_power_active = new bool[5];
         int[] starImage = new int[3];
         Vector2[] _star_xy = new Vector2[3];
         float[] _intersect_xy = new float[3];
@@ -101,11 +101,12 @@ namespace Toy_Blast
         Vector2 eyePostion, eyeScale, moves_bonus_position = new Vector2(240, 450);
         // Hint boxes of the tutorial steps that name these sit at these heights.
         int SimpleGem = 450, ColorGemIndex = 500, BombGem = 480;
-        int helpTextNumber, xHelp, yHelp, countGap, bullet_number, help_group, help_index, no_match_frames;
+        int helpTextNumber, xHelp, yHelp, countGap, bullet_number, help_index, no_match_frames;
+        // The tray booster picked (-1 none) and the cube the colour changer picked (row -1 none).
+        internal int power_selected = -1, change_row = -1, change_col;
         float help_box_scale = 1, scale_for_orientation = 1, scal_bomb_effect = 1, bar_length, timer, goal_timer;
         bool isUpdateTween, canSetMoveindexMatrix, noMoreMatchText, showMovesBonusText, show_you_win_text;
         bool is_goal_alert, is_help, is_offer_open, is_check_pending, is_bonus, is_shuffling;
-        int[] help;
 
         public override void Initialize()
         {
@@ -163,6 +164,12 @@ namespace Toy_Blast
         {
             Initialize();
             LevelMatrix.Instance.Level(valid_levels[levelNumber - 1]);
+            // A layout's tutorial shows on its first level only; a tray booster is unlocked
+            // from the level whose tutorial introduces it (step 11, 14, 17, 20, 23) on.
+            if (levelNumber > LevelMatrix.Instance.Count)
+                help_steps.Clear();
+            for (int i = 0; i < 5; i++)
+                is_power_active[i] = Math.Max(levelNumber, MainPage.LevelNumber) > LevelMatrix.Instance.FirstWith(11 + 3 * i);
             leftGap = (Device_Width - cols * imageWidth) / 2;
             upperGap = 220 + (450 - rows * imageHeight) / 2;
             InitializeBorderMatrix();
@@ -195,7 +202,8 @@ namespace Toy_Blast
             stepSize = (_intersect_xy[0] - 158) / first_star;
             levelScore = starCount = 0;
             bar_length = 0;
-            bullet_number = help_group = 0;
+            bullet_number = help_index = 0;
+            power_selected = change_row = -1;
             helpTextNumber = 0;
             is_help = is_offer_open = is_check_pending = is_bonus = is_shuffling = false;
             isUpdateTween = canSetMoveindexMatrix = noMoreMatchText = showMovesBonusText = show_you_win_text = false;
@@ -567,20 +575,25 @@ namespace Toy_Blast
         }
 
         /// <summary>
-        /// Shows the level's next group of tutorial steps, leaving out a step whose special is
-        /// not on the board.
+        /// Shows the level's next tutorial step, leaving out one whose special is not on the
+        /// board. A step that follows picking a booster (12, 15, 18, 21, 24) or the colour
+        /// changer's cube (25) shows when that pick is the player's action (follow); after a
+        /// move it is left out.
         /// </summary>
-        void ShowNextHelp()
+        void ShowNextHelp(int follow = 0)
         {
-            while (help_group < help_steps.Count)
+            while (help_index < help_steps.Count)
             {
-                help = help_steps[help_group++].Where(step => step == 4 ? Has("Move_Horizontal_Blast") || Has("Move_Vertical_Blast")
+                int step = help_steps[help_index];
+                if (follow != 0 && step != follow)
+                    return;
+                help_index++;
+                if (follow != 0 || !(step >= 12 && step <= 25 && (step % 3 == 0 || step == 25))
+                    && (step == 4 ? Has("Move_Horizontal_Blast") || Has("Move_Vertical_Blast")
                     : step == 6 ? Has("Move_Bomb_Blast") : step == 8 ? Has("Move_Color_Blast_2")
-                    : step != 9 || Has("Move_Horizontal_Blast") && Has("Move_Bomb_Blast")).ToArray();
-                if (help.Length > 0)
+                    : step != 9 || Has("Move_Horizontal_Blast") && Has("Move_Bomb_Blast")))
                 {
-                    help_index = 0;
-                    helpTextNumber = help[0];
+                    helpTextNumber = step;
                     is_help = true;
                     return;
                 }
@@ -595,12 +608,120 @@ namespace Toy_Blast
         }
 
         /// <summary>
-        /// Step 4 also shows that a rocket flies along its arrow: both kinds in the hint box.
+        /// Step 4: the path the rocket on the board (the one the hand points at) will clear,
+        /// with a rocket head at each end.
         /// </summary>
         private void DrawRocketChangeDirectionHelp()
         {
-            GemsTypeDrawForNoMoreMatch("Move_Horizontal_Blast", 0, 0, Vector2(xHelp + 70 * help_box_scale, yHelp + 100 * help_box_scale), -1);
-            GemsTypeDrawForNoMoreMatch("Move_Vertical_Blast", 0, 1, Vector2(xHelp + 140 * help_box_scale, yHelp + 100 * help_box_scale), -1);
+            int row, col;
+            Get_Help_element_Available("Move_Horizontal_Blast", out row, out col);
+            bool horizontal = row != -1;
+            if (!horizontal)
+                Get_Help_element_Available("Move_Vertical_Blast", out row, out col);
+            if (row == -1)
+                return;
+            Vector2 from = horizontal ? CellCenter(row, -0.5f) : CellCenter(-0.5f, col), to = horizontal ? CellCenter(row, cols - 0.5f) : CellCenter(rows - 0.5f, col);
+            spriteBatch.Draw(screenManager.blank, from, null, Color.White * 0.4f, horizontal ? 0 : MathHelper.PiOver2, Vector2(0, 0.5f), Vector2((to - from).Length(), 12), SpriteEffects.None, 0);
+            Texture2D head = _assets[8];
+            spriteBatch.Draw(head, from, null, Color.White, horizontal ? 0 : MathHelper.PiOver2, Vector2(head.Width / 2, head.Height / 2), 0.5f, SpriteEffects.FlipHorizontally, 0);
+            spriteBatch.Draw(head, to, null, Color.White, horizontal ? 0 : MathHelper.PiOver2, Vector2(head.Width / 2, head.Height / 2), 0.5f, SpriteEffects.None, 0);
+        }
+
+        /// <summary>
+        /// A tap on tray slot i: a locked slot does nothing, an empty one offers to buy one
+        /// (PowerAddScreen); otherwise the booster is picked, or put back when picked already.
+        /// </summary>
+        void PowerTap(int i)
+        {
+            if (!is_power_active[i])
+                return;
+            AudioManager.PlaySound("click");
+            if (MainPage._power_count[i] == 0)
+            {
+                PowerAddScreen.Instance._selected_power = i;
+                screenManager.setCurrentScreen(PowerAddScreen.Instance, true, false);
+                return;
+            }
+            power_selected = power_selected == i ? -1 : i;
+            if (power_selected == i)
+                ShowNextHelp(12 + 3 * i);
+        }
+
+        /// <summary>
+        /// The picked booster used on (row, col): the hammer clears a cube (a special fires),
+        /// the row and column cleaners the cell's row or column, the colour crystal every cube
+        /// of the cube's colour; the colour changer first waits for a colour (ChooseColor).
+        /// </summary>
+        void UsePower(int row, int col)
+        {
+            string piece = _matrix[row, col];
+            bool cube = CheckSimpleBlock(row, col);
+            if (piece == "None" || power_selected == 0 && !cube && !IsSpecial(piece) || power_selected > 2 && !cube)
+                return;
+            if (power_selected == 0)
+                new Block(row, col, "Tap").DeleteBlockFromList(row, col, true);
+            else if (power_selected == 1)
+                HorizontalGemRowBlast(row, col, false, true, true, 8, false);
+            else if (power_selected == 2)
+                VerticalGemColumnBlast(row, col, false, true, true, 8, false);
+            else if (power_selected == 3)
+                ColorBlastCode(row, col, piece, false, true);
+            else
+            {
+                change_row = row;
+                change_col = col;
+                ShowNextHelp(25);
+                return;
+            }
+            SpendPower();
+        }
+
+        Vector2 ColorChoice(int k)
+        {
+            return Vector2(240 + (k - (colors - 1) / 2f) * 60, 580);
+        }
+
+        /// <summary>
+        /// A tap while the colour changer waits: a colour other than the picked cube's turns
+        /// every cube of the picked colour into it; any other tap drops the picked cube.
+        /// </summary>
+        void ChooseColor()
+        {
+            string picked = _matrix[change_row, change_col];
+            for (int k = 0; k < colors; k++)
+            {
+                if (Microsoft.Xna.Framework.Vector2.Distance(gesture.Position, ColorChoice(k)) < 25 && picked != "Move_Block" + (k + 1))
+                {
+                    Color_TO_Change_Code(change_row, change_col, "Move_Block" + (k + 1), picked);
+                    SpendPower();
+                    break;
+                }
+            }
+            change_row = -1;
+        }
+
+        // A booster costs no move: its count drops by one and is saved; the board then settles.
+        void SpendPower()
+        {
+            MainPage._power_count[power_selected]--;
+            MainPage.UpdateDatabaseInfo(power_selected, MainPage._power_count[power_selected], 2, MainPage.TotalCoins);
+            power_selected = -1;
+            canDetectTouch = false;
+            canSetMoveindexMatrix = true;
+        }
+
+        /// <summary>
+        /// The picked booster's slot glows; the colour changer shows the colours to choose.
+        /// </summary>
+        void DrawBooster()
+        {
+            if (power_selected >= 0)
+                spriteBatch.Draw(SpriteArray[3], Vector2(88 + 77 * power_selected, 705), null, Color.White * 0.6f, 0, Vector2(SpriteArray[3].Width / 2, SpriteArray[3].Height / 2), 1.2f, SpriteEffects.None, 0);
+            if (change_row < 0)
+                return;
+            spriteBatch.Draw(screenManager.blank, Rectangle(0, 550, Device_Width, 60), Color.Black * 0.7f);
+            for (int k = 0; k < colors; k++)
+                GemsTypeDrawForNoMoreMatch("Move_Block" + (k + 1), 0, 0, ColorChoice(k), -1);
         }
 
         public override void Update(GameTime gameTime)
@@ -695,13 +816,13 @@ namespace Toy_Blast
                     continue;
                 if (is_help)
                 {
-                    // Continue ends the step; the group's next step follows at once.
+                    // Continue ends the step; the next shows after the player's next move.
                     int width = (int)(SpriteArray[5].Width * help_box_scale), height = (int)(SpriteArray[5].Height * help_box_scale);
                     if (screenManager.checkPoints(Rectangle(xHelp + width - _assets[25].Width, yHelp + height - _assets[25].Height / 2, _assets[25].Width, _assets[25].Height)))
                     {
                         AudioManager.PlaySound("click");
-                        is_help = ++help_index < help.Length;
-                        helpTextNumber = is_help ? help[help_index] : 0;
+                        is_help = false;
+                        helpTextNumber = 0;
                     }
                 }
                 else if (screenManager.Is_Any_Vidoe_Ad_Available() && screenManager.checkPoints(Rectangle(393, 140, 80, 64)))
@@ -709,11 +830,21 @@ namespace Toy_Blast
                     Activity1.free_coins = true;
                     screenManager._activiy.RunOnUiThread(screenManager.ShowRewardedVideo);
                 }
+                else if (canDetectTouch && change_row >= 0)
+                {
+                    ChooseColor();
+                }
+                else if (canDetectTouch && gesture.Position.Y >= 670 && gesture.Position.Y < 740 && gesture.Position.X >= 49.5f && gesture.Position.X < 434.5f)
+                {
+                    PowerTap((int)((gesture.Position.X - 49.5f) / 77));
+                }
                 else if (canDetectTouch && gesture.Position.X >= leftGap && gesture.Position.Y >= upperGap)
                 {
                     int row, col;
                     GetRowCols(out row, out col);
-                    if (row < rows && col < cols)
+                    if (row < rows && col < cols && power_selected >= 0)
+                        UsePower(row, col);
+                    else if (row < rows && col < cols)
                         TapCell(row, col);
                 }
             }
@@ -755,6 +886,7 @@ namespace Toy_Blast
             _xml_animations.ForEach(a => a.Draw(spriteBatch, 0, CellCenter(a.row, a.col), 0.6f));
             _supernova_particle_effects.ForEach(e => e.Draw(spriteBatch));
             DrawHeader(gameTime);
+            DrawBooster();
             if (screenManager.screen_orientation == ScreenManager.Orientation.Landscape)
                 DrawPowerLandScape(gameTime);
             _listOfCollect.ForEach(c => c.Draw(spriteBatch));

@@ -12,7 +12,7 @@ namespace Toy_Blast
     /// cube, 'H'/'V' rockets, 'B' a bomb, 'a'-'f' colour magnets, 'M' metal. A bubble row marks
     /// bubbles with '*'. A drop row lists, for its column, the pieces that fall in before random
     /// ones. m is the moves, k the number of cube colours, s the score of the first star, h the
-    /// tutorial steps: groups split by ';' (the next group shows after a move), steps by ','.
+    /// tutorial steps split by ',' (one shows at the start, each next one after a move).
     /// </summary>
     internal sealed class LevelMatrix
     {
@@ -91,7 +91,21 @@ namespace Toy_Blast
             {
                 g._list_of_target.Add(new Target(l.g[i].n, l.g[i].v, i));
             }
-            g.help_steps = (l.h ?? "").Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries).Select(s => s.Split(',').Select(int.Parse).ToArray()).ToList();
+            g.help_steps = Steps(l);
+        }
+
+        static List<int> Steps(Layout l)
+        {
+            return (l.h ?? "").Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+        }
+
+        /// <summary>
+        /// The first layout whose tutorial holds step, -1 if none; layout id is first played at
+        /// level id + 1.
+        /// </summary>
+        public int FirstWith(int step)
+        {
+            return layouts.FindIndex(l => Steps(l).Contains(step));
         }
     }
 

@@ -6,9 +6,9 @@ namespace Toy_Blast.Code_Files
 {
     /// <summary>
     /// A colour magnet fired from (row, col): beams reach every cube of its colour, and after a
-    /// moment those cubes are cleared, or turned into change (a special, which then fires; rockets
-    /// alternate across and down). A change to a cube colour recolours the picked cube alone. A
-    /// magnet cell is emptied at once. is_ring_tool marks the colour crystal booster's use.
+    /// moment those cubes are cleared, or turned into change: a special, which then fires (rockets
+    /// alternate across and down), or a cube colour (the colour changer). A magnet cell is emptied
+    /// at once. is_ring_tool marks the colour crystal booster's use.
     /// </summary>
     internal class Color_Blast
     {
@@ -27,13 +27,10 @@ namespace Toy_Blast.Code_Files
             this.change = change;
             if (g._matrix[row, col].StartsWith("Move_Color_Blast"))
                 g._matrix[row, col] = "Blank";
-            if (change.StartsWith("Move_Block"))
-                targets.Add(new Point(row, col));
-            else
-                for (int i = 0; i < g.rows; i++)
-                    for (int j = 0; j < g.cols; j++)
-                        if (g._matrix[i, j] == color)
-                            targets.Add(new Point(i, j));
+            for (int i = 0; i < g.rows; i++)
+                for (int j = 0; j < g.cols; j++)
+                    if (g._matrix[i, j] == color)
+                        targets.Add(new Point(i, j));
         }
 
         public bool Update(float seconds)
