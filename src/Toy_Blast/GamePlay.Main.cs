@@ -168,8 +168,16 @@ namespace Toy_Blast
             // from the level whose tutorial introduces it (step 11, 14, 17, 20, 23) on.
             if (levelNumber > LevelMatrix.Instance.Count)
                 help_steps.Clear();
+            // The level whose tutorial introduces a booster gives one, saved, to a player with none.
             for (int i = 0; i < 5; i++)
+            {
                 is_power_active[i] = Math.Max(levelNumber, MainPage.LevelNumber) > LevelMatrix.Instance.FirstWith(11 + 3 * i);
+                if (help_steps.Contains(11 + 3 * i) && MainPage._power_count[i] == 0)
+                {
+                    MainPage._power_count[i] = 1;
+                    MainPage.UpdateDatabaseInfo(i, 1, 2, MainPage.TotalCoins);
+                }
+            }
             leftGap = (Device_Width - cols * imageWidth) / 2;
             upperGap = 220 + (450 - rows * imageHeight) / 2;
             InitializeBorderMatrix();

@@ -545,7 +545,7 @@ namespace Toy_Blast
                     // hand, so the board behind it is left as it is.
                     help_string = "Choose a color here to#change cube's color";
 
-                    xHelp = 140;
+                    xHelp = 40;
                     yHelp = 320;
                     help_box_scale = 1f;
 

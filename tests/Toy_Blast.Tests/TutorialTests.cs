@@ -64,9 +64,10 @@ namespace Toy_Blast.Tests
         [Fact]
         public void HammerStepsShowOnTheLevelThatIntroducesIt()
         {
-            MainPage._power_count[0] = 1;
+            MainPage._power_count[0] = 0;
             Start(7);
             game.Until(() => Step == 11);
+            Assert.Equal("1", new DBHelper.DatabaseHelperClass().ReadPowerInfo(0, 2));
             Continue();
             game.Tap(88, 705);
             Assert.Equal(12, Step);
@@ -75,6 +76,7 @@ namespace Toy_Blast.Tests
             game.Until(() => play.canDetectTouch);
             Assert.Equal(0, Step);
             Assert.Equal(0, MainPage._power_count[0]);
+            Assert.Equal("0", new DBHelper.DatabaseHelperClass().ReadPowerInfo(0, 2));
         }
     }
 }
