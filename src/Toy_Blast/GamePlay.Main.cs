@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
@@ -110,16 +109,18 @@ namespace Toy_Blast
 
         public override void Initialize()
         {
-            foreach (KeyValuePair<string, SpriteReader.SpriteFrame> s in _sprites)
+            foreach (KeyValuePair<string, SpriteReader.SpriteFrame> sprite in _sprites)
             {
-                if (!_image_mapping_data.ContainsKey(s.Key))
-                    _image_mapping_data.Add(s.Key, new ImageData { image_name = s.Key, texture_index = 11, scale = 48f / Math.Max(s.Value._source.Width, s.Value._source.Height) });
+                if (!_image_mapping_data.ContainsKey(sprite.Key))
+                {
+                    _image_mapping_data.Add(sprite.Key, new ImageData { image_name = sprite.Key, texture_index = 11, scale = 48f / Math.Max(sprite.Value._source.Width, sprite.Value._source.Height) });
+                }
             }
             // Level 1 is the tutorial layout; the others take the remaining layouts in turn.
-            int n = LevelMatrix.Instance.Count;
+            int layout_count = LevelMatrix.Instance.Count;
             for (int i = 0; i < valid_levels.Length; i++)
             {
-                valid_levels[i] = i < n ? i : 1 + (i - 1) % (n - 1);
+                valid_levels[i] = i < layout_count ? i : 1 + (i - 1) % (layout_count - 1);
             }
             _listOfMatchedBlock.Clear();
             _list_of_new_created_blocks.Clear();
@@ -145,13 +146,21 @@ namespace Toy_Blast
         public override void LoadContent()
         {
             for (int i = 0; i < SpriteArray.Length; i++)
+            {
                 SpriteArray[i] = LoadAsset<Texture2D>("gamePlay\\SpriteArray_" + i);
+            }
             for (int i = 0; i < _assets.Length; i++)
+            {
                 _assets[i] = LoadAsset<Texture2D>("gamePlay\\assets_" + i);
+            }
             for (int i = 0; i < textShadows.Length; i++)
+            {
                 textShadows[i] = LoadAsset<Texture2D>("gamePlay\\shadow_" + i);
+            }
             for (int i = 0; i < textCorner.Length; i++)
+            {
                 textCorner[i] = LoadAsset<Texture2D>("gamePlay\\corner_" + i);
+            }
             gameBackground = LoadAsset<Texture2D>("gamePlay\\background");
             base.LoadContent();
         }
@@ -167,7 +176,9 @@ namespace Toy_Blast
             // A layout's tutorial shows on its first level only; a tray booster is unlocked
             // from the level whose tutorial introduces it (step 11, 14, 17, 20, 23) on.
             if (levelNumber > LevelMatrix.Instance.Count)
+            {
                 help_steps.Clear();
+            }
             // The level whose tutorial introduces a booster gives one, saved, to a player with none.
             for (int i = 0; i < 5; i++)
             {
@@ -190,22 +201,22 @@ namespace Toy_Blast
                 {
                     if (LevelPage.Instance.selected_power[i] && cubes.Count > 0)
                     {
-                        Point p = cubes[MainPage.ran.Next(cubes.Count)];
-                        cubes.Remove(p);
-                        _matrix[p.X, p.Y] = power[i];
-                        _supernova_particle_effects.Add(new SuperNova_Particle_Effect("game_star", CellCenter(p.X, p.Y)));
+                        Point cell = cubes[MainPage.ran.Next(cubes.Count)];
+                        cubes.Remove(cell);
+                        _matrix[cell.X, cell.Y] = power[i];
+                        _supernova_particle_effects.Add(new SuperNova_Particle_Effect("game_star", CellCenter(cell.X, cell.Y)));
                     }
                 }
             }
             // The three stars stand at 35 %, 62 % and 88 % of the bar; the first is reached at
             // the level's first_star score, the others more slowly (InterSectWithBar).
-            int x0 = (Device_Width - _assets[23].Width) / 2;
-            float[] at = { 0.35f, 0.62f, 0.88f };
+            int bar_left = (Device_Width - _assets[23].Width) / 2;
+            float[] star_at = { 0.35f, 0.62f, 0.88f };
             for (int i = 0; i < 3; i++)
             {
                 starImage[i] = 1;
-                _star_xy[i] = new Vector2(x0 + 27 + at[i] * _assets[23].Width, 160 + _assets[23].Height / 2);
-                _intersect_xy[i] = 158 + at[i] * _assets[23].Width;
+                _star_xy[i] = new Vector2(bar_left + 27 + star_at[i] * _assets[23].Width, 160 + _assets[23].Height / 2);
+                _intersect_xy[i] = 158 + star_at[i] * _assets[23].Width;
             }
             stepSize = (_intersect_xy[0] - 158) / first_star;
             levelScore = starCount = 0;
@@ -262,7 +273,9 @@ namespace Toy_Blast
             if (_Bubble_matrix[row, col])
             {
                 if (ResourcesToCollect("Bubble", out resource_collected_id))
+                {
                     _listOfCollect.Add(new Collect(row, col, resource_collected_id, 13, "Bubble", _image_mapping_data["Bubble"].scale, 0.0f));
+                }
                 _xml_animations.Add(new Xml_Animation(row, col, "bubble", true, false));
                 _Bubble_matrix[row, col] = false;
             }
@@ -288,13 +301,27 @@ namespace Toy_Blast
         // True when the cell IS already queued.
         private bool NotInMatchedBlocks(int row, int col)
         {
-            return _listOfMatchedBlock.Any(b => b.Row == row && b.Col == col);
+            for (int i = 0; i < _listOfMatchedBlock.Count; i++)
+            {
+                if (_listOfMatchedBlock[i].Row == row && _listOfMatchedBlock[i].Col == col)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         // True when the cell IS already winding up a blast.
         private bool NotInMergedAction(int row, int col)
         {
-            return _list_Of_Merge_Power.Any(a => a.row == row && a.col == col);
+            for (int i = 0; i < _list_Of_Merge_Power.Count; i++)
+            {
+                if (_list_Of_Merge_Power[i].row == row && _list_Of_Merge_Power[i].col == col)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         // A caged cube has a block type prefix: its sprite is the cage variant.
@@ -312,25 +339,46 @@ namespace Toy_Blast
         {
             List<Point> cells = new List<Point>();
             for (int i = 0; i < rows; i++)
+            {
                 for (int j = 0; j < cols; j++)
+                {
                     if (which(i, j))
+                    {
                         cells.Add(new Point(i, j));
+                    }
+                }
+            }
             return cells;
         }
 
-        /// <summary>
-        /// The cells joined to (row, col) through side neighbours whose piece passes same.
-        /// </summary>
-        internal List<Point> Group(int row, int col, Func<string, bool> same)
+        bool IsSpecialAt(int row, int col)
         {
-            List<Point> group = new List<Point> { new Point(row, col) };
+            return IsSpecial(_matrix[row, col]);
+        }
+
+        /// <summary>
+        /// The cells joined to (row, col) through side neighbours: the same cube, or, from a
+        /// special, any special.
+        /// </summary>
+        internal List<Point> Group(int row, int col, bool cube)
+        {
+            string piece = _matrix[row, col];
+            Point[] sides = { new Point(1, 0), new Point(-1, 0), new Point(0, 1), new Point(0, -1) };
+            List<Point> group = new List<Point>();
+            group.Add(new Point(row, col));
             for (int k = 0; k < group.Count; k++)
             {
-                foreach (Point d in new[] { new Point(1, 0), new Point(-1, 0), new Point(0, 1), new Point(0, -1) })
+                foreach (Point side in sides)
                 {
-                    Point p = new Point(group[k].X + d.X, group[k].Y + d.Y);
-                    if (p.X >= 0 && p.X < rows && p.Y >= 0 && p.Y < cols && same(_matrix[p.X, p.Y]) && !group.Contains(p))
-                        group.Add(p);
+                    Point next = new Point(group[k].X + side.X, group[k].Y + side.Y);
+                    if (next.X < 0 || next.X >= rows || next.Y < 0 || next.Y >= cols || group.Contains(next))
+                    {
+                        continue;
+                    }
+                    if (cube && _matrix[next.X, next.Y] == piece || !cube && IsSpecial(_matrix[next.X, next.Y]))
+                    {
+                        group.Add(next);
+                    }
                 }
             }
             return group;
@@ -341,8 +389,21 @@ namespace Toy_Blast
         /// </summary>
         internal bool HasMove()
         {
-            return Cells((i, j) => IsSpecial(_matrix[i, j]) || CheckSimpleBlock(i, j)
-                && (j + 1 < cols && _matrix[i, j + 1] == _matrix[i, j] || i + 1 < rows && _matrix[i + 1, j] == _matrix[i, j])).Count > 0;
+            for (int i = 0; i < rows; i++)
+            {
+                for (int j = 0; j < cols; j++)
+                {
+                    if (IsSpecial(_matrix[i, j]))
+                    {
+                        return true;
+                    }
+                    if (CheckSimpleBlock(i, j) && (j + 1 < cols && _matrix[i, j + 1] == _matrix[i, j] || i + 1 < rows && _matrix[i + 1, j] == _matrix[i, j]))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         /// <summary>
@@ -355,33 +416,56 @@ namespace Toy_Blast
             string piece = _matrix[row, col];
             bool cube = CheckSimpleBlock(row, col);
             if (!cube && !IsSpecial(piece))
+            {
                 return;
-            List<Point> group = Group(row, col, cube ? (s => s == piece) : (Func<string, bool>)IsSpecial);
+            }
+            List<Point> group = Group(row, col, cube);
             if (cube && group.Count < 2)
+            {
                 return;
+            }
             canDetectTouch = false;
             canSetMoveindexMatrix = true;
             moves--;
             if (cube)
             {
-                foreach (Point p in group)
-                    if (!NotInMatchedBlocks(p.X, p.Y))
-                        _listOfMatchedBlock.Add(new Block(p.X, p.Y, "Match"));
+                int min_row = row, max_row = row, min_col = col, max_col = col;
+                foreach (Point cell in group)
+                {
+                    if (!NotInMatchedBlocks(cell.X, cell.Y))
+                    {
+                        _listOfMatchedBlock.Add(new Block(cell.X, cell.Y, "Match"));
+                    }
+                    min_row = Math.Min(min_row, cell.X);
+                    max_row = Math.Max(max_row, cell.X);
+                    min_col = Math.Min(min_col, cell.Y);
+                    max_col = Math.Max(max_col, cell.Y);
+                }
                 for (int i = 0; i < _listOfMatchedBlock.Count; i++)
                 {
-                    Block b = _listOfMatchedBlock[i];
-                    if (b.attaching_object == "Match")
+                    Block block = _listOfMatchedBlock[i];
+                    if (block.attaching_object == "Match")
                     {
                         _listOfMatchedBlock.RemoveAt(i--);
-                        b.DeleteBlockFromList(b.Row, b.Col, true);
+                        block.DeleteBlockFromList(block.Row, block.Col, true);
                     }
                 }
                 if (group.Count >= 9)
+                {
                     _matrix[row, col] = "Move_Color_Blast_" + piece.Substring(10);
+                }
                 else if (group.Count >= 7)
+                {
                     _matrix[row, col] = "Move_Bomb_Blast";
+                }
+                else if (group.Count >= 5 && max_col - min_col > max_row - min_row)
+                {
+                    _matrix[row, col] = "Move_Horizontal_Blast";
+                }
                 else if (group.Count >= 5)
-                    _matrix[row, col] = group.Max(p => p.Y) - group.Min(p => p.Y) > group.Max(p => p.X) - group.Min(p => p.X) ? "Move_Horizontal_Blast" : "Move_Vertical_Blast";
+                {
+                    _matrix[row, col] = "Move_Vertical_Blast";
+                }
             }
             else if (group.Count == 1)
             {
@@ -391,39 +475,69 @@ namespace Toy_Blast
             {
                 int bombs = 0;
                 string magnet = null;
-                foreach (Point p in group)
+                foreach (Point cell in group)
                 {
-                    if (_matrix[p.X, p.Y] == "Move_Bomb_Blast")
+                    if (_matrix[cell.X, cell.Y] == "Move_Bomb_Blast")
+                    {
                         bombs++;
-                    else if (_matrix[p.X, p.Y].StartsWith("Move_Color_Blast"))
-                        magnet = magnet == null ? _matrix[p.X, p.Y] : "all";
-                    _matrix[p.X, p.Y] = "Blank";
+                    }
+                    else if (_matrix[cell.X, cell.Y].StartsWith("Move_Color_Blast"))
+                    {
+                        magnet = magnet == null ? _matrix[cell.X, cell.Y] : "all";
+                    }
+                    _matrix[cell.X, cell.Y] = "Blank";
                 }
                 if (magnet == "all")
+                {
                     for (int k = 1; k <= 6; k++)
+                    {
                         ColorBlastCode(row, col, "Move_Block" + k);
+                    }
+                }
                 else if (magnet != null)
+                {
                     Color_TO_Change_Code(row, col, bombs > 0 ? "Move_Bomb_Blast" : "Move_Horizontal_Blast", "Move_Block" + magnet[magnet.Length - 1]);
+                }
                 else
-                    _list_Of_Merge_Power.Add(new Merge_Power_Action(row, col, bombs > 1 ? "Big_Bomb" : bombs == 1 ? "Rocket_Bomb" : "Rocket_Rocket", "", group.Count, true));
+                {
+                    string kind = "Rocket_Rocket";
+                    if (bombs > 1)
+                    {
+                        kind = "Big_Bomb";
+                    }
+                    else if (bombs == 1)
+                    {
+                        kind = "Rocket_Bomb";
+                    }
+                    _list_Of_Merge_Power.Add(new Merge_Power_Action(row, col, kind, "", group.Count, true));
+                }
             }
         }
 
-        void FireMerge(Merge_Power_Action a)
+        void FireMerge(Merge_Power_Action action)
         {
-            if (a.kind == "Bomb")
-                BombBlast(a.row, a.col, a.check_collect);
-            else if (a.kind == "Big_Bomb")
-                BigBombGemDeletion(a.row, a.col);
+            if (action.kind == "Bomb")
+            {
+                BombBlast(action.row, action.col, action.check_collect);
+            }
+            else if (action.kind == "Big_Bomb")
+            {
+                BigBombGemDeletion(action.row, action.col);
+            }
             else
             {
-                int w = a.kind == "Rocket_Bomb" ? 1 : 0;
-                for (int d = -w; d <= w; d++)
+                // Two rockets clear a cross; a rocket and a bomb three rows and three columns.
+                int width = action.kind == "Rocket_Bomb" ? 1 : 0;
+                for (int offset = -width; offset <= width; offset++)
                 {
-                    if (a.row + d >= 0 && a.row + d < rows)
-                        HorizontalGemRowBlast(a.row + d, a.col, false, true, true, 8, false, a.check_collect);
-                    if (a.col + d >= 0 && a.col + d < cols)
-                        VerticalGemColumnBlast(a.row, a.col + d, false, true, true, 8, false, a.check_collect);
+                    if (action.row + offset >= 0 && action.row + offset < rows)
+                    {
+                        HorizontalGemRowBlast(action.row + offset, action.col, false, true, true, 8, false, action.check_collect);
+                    }
+                    if (action.col + offset >= 0 && action.col + offset < cols)
+                    {
+                        VerticalGemColumnBlast(action.row, action.col + offset, false, true, true, 8, false, action.check_collect);
+                    }
                 }
             }
         }
@@ -434,7 +548,14 @@ namespace Toy_Blast
         private void MatrixUpdate(GameTime gameTime)
         {
             // Before the end of the level the collected pieces land, so the counts are final.
-            bool done = _list_of_target.All(t => t.count == 0);
+            bool done = true;
+            for (int i = 0; i < _list_of_target.Count; i++)
+            {
+                if (_list_of_target[i].count != 0)
+                {
+                    done = false;
+                }
+            }
             if ((done || moves <= 0) && _listOfCollect.Count > 0)
             {
                 is_check_pending = true;
@@ -476,10 +597,15 @@ namespace Toy_Blast
 
         bool FireSpecials()
         {
-            List<Point> specials = Cells((i, j) => IsSpecial(_matrix[i, j]));
-            foreach (Point p in specials)
-                if (_matrix[p.X, p.Y].StartsWith("Move_Color_Blast"))
-                    ColorBlastCode(p.X, p.Y, "Move_Block" + _matrix[p.X, p.Y][_matrix[p.X, p.Y].Length - 1]);
+            List<Point> specials = Cells(IsSpecialAt);
+            foreach (Point cell in specials)
+            {
+                string piece = _matrix[cell.X, cell.Y];
+                if (piece.StartsWith("Move_Color_Blast"))
+                {
+                    ColorBlastCode(cell.X, cell.Y, "Move_Block" + piece[piece.Length - 1]);
+                }
+            }
             FinalTryAnimation(true);
             canSetMoveindexMatrix = specials.Count > 0;
             return canSetMoveindexMatrix;
@@ -490,9 +616,9 @@ namespace Toy_Blast
             List<Point> cubes = Cells(CheckIndex);
             for (; moves > 0 && cubes.Count > 0; moves--)
             {
-                Point p = cubes[MainPage.ran.Next(cubes.Count)];
-                cubes.Remove(p);
-                _matrix[p.X, p.Y] = MainPage.ran.Next(2) == 0 ? "Move_Horizontal_Blast" : "Move_Vertical_Blast";
+                Point cell = cubes[MainPage.ran.Next(cubes.Count)];
+                cubes.Remove(cell);
+                _matrix[cell.X, cell.Y] = MainPage.ran.Next(2) == 0 ? "Move_Horizontal_Blast" : "Move_Vertical_Blast";
                 AddScore(100);
             }
             moves = 0;
@@ -504,11 +630,17 @@ namespace Toy_Blast
             is_offer_open = true;
             canGoFurther = false;
             if (MainPage.TotalCoins >= 50)
+            {
                 screenManager.setCurrentScreen(BuyScreen.Instance, true, false);
+            }
             else if (screenManager.Is_Any_Vidoe_Ad_Available())
+            {
                 screenManager.setCurrentScreen(RewardVideoPopUp.Instance, true, false);
+            }
             else
+            {
                 LevelLost();
+            }
         }
 
         void LevelLost()
@@ -525,7 +657,16 @@ namespace Toy_Blast
         /// </summary>
         void LevelWon()
         {
-            starCount = Math.Max(1, starImage.Count(s => s == 0));
+            // A reached star shows image 0.
+            starCount = 0;
+            for (int i = 0; i < starImage.Length; i++)
+            {
+                if (starImage[i] == 0)
+                {
+                    starCount++;
+                }
+            }
+            starCount = Math.Max(1, starCount);
             new DBHelper.DatabaseHelperClass().UpdateLevelInfo(levelNumber, levelScore, starCount);
             MainPage.Instance.adventure_starList_[levelNumber - 1] = Math.Max(MainPage.Instance.adventure_starList_[levelNumber - 1], starCount);
             if (levelNumber == MainPage.LevelNumber && MainPage.LevelNumber < valid_levels.Length)
@@ -553,24 +694,42 @@ namespace Toy_Blast
         private void ShowScreen()
         {
             if (++no_match_frames < 100)
+            {
                 return;
+            }
             noMoreMatchText = false;
             List<Point> cells = Cells(CheckSimpleBlock);
-            string[] names = cells.Select(p => _matrix[p.X, p.Y]).ToArray();
-            int[] from = Enumerable.Range(0, cells.Count).ToArray();
-            for (int t = 0; t < 20 && (t == 0 || !HasMove()); t++)
+            string[] names = new string[cells.Count];
+            int[] from = new int[cells.Count];
+            for (int k = 0; k < cells.Count; k++)
             {
-                from = from.OrderBy(k => MainPage.ran.Next()).ToArray();
+                names[k] = _matrix[cells[k].X, cells[k].Y];
+                from[k] = k;
+            }
+            for (int attempt = 0; attempt < 20 && (attempt == 0 || !HasMove()); attempt++)
+            {
+                for (int k = from.Length - 1; k > 0; k--)
+                {
+                    int other = MainPage.ran.Next(k + 1), held = from[k];
+                    from[k] = from[other];
+                    from[other] = held;
+                }
                 for (int k = 0; k < cells.Count; k++)
+                {
                     _matrix[cells[k].X, cells[k].Y] = names[from[k]];
+                }
             }
             for (int k = 0; k < cells.Count && !HasMove(); k++)
             {
-                Point p = cells[k];
-                if (p.Y + 1 < cols && CheckSimpleBlock(p.X, p.Y + 1))
-                    _matrix[p.X, p.Y + 1] = _matrix[p.X, p.Y];
-                else if (p.X + 1 < rows && CheckSimpleBlock(p.X + 1, p.Y))
-                    _matrix[p.X + 1, p.Y] = _matrix[p.X, p.Y];
+                Point cell = cells[k];
+                if (cell.Y + 1 < cols && CheckSimpleBlock(cell.X, cell.Y + 1))
+                {
+                    _matrix[cell.X, cell.Y + 1] = _matrix[cell.X, cell.Y];
+                }
+                else if (cell.X + 1 < rows && CheckSimpleBlock(cell.X + 1, cell.Y))
+                {
+                    _matrix[cell.X + 1, cell.Y] = _matrix[cell.X, cell.Y];
+                }
             }
             for (int k = 0; k < cells.Count; k++)
             {
@@ -594,12 +753,27 @@ namespace Toy_Blast
             {
                 int step = help_steps[help_index];
                 if (follow != 0 && step != follow)
+                {
                     return;
+                }
                 help_index++;
-                if (follow != 0 || !(step >= 12 && step <= 25 && (step % 3 == 0 || step == 25))
-                    && (step == 4 ? Has("Move_Horizontal_Blast") || Has("Move_Vertical_Blast")
-                    : step == 6 ? Has("Move_Bomb_Blast") : step == 8 ? Has("Move_Color_Blast_2")
-                    : step != 9 || Has("Move_Horizontal_Blast") && Has("Move_Bomb_Blast")))
+                bool shows = follow != 0 || !(step >= 12 && step <= 25 && (step % 3 == 0 || step == 25));
+                switch (step)
+                {
+                    case 4:
+                        shows = Has("Move_Horizontal_Blast") || Has("Move_Vertical_Blast");
+                        break;
+                    case 6:
+                        shows = Has("Move_Bomb_Blast");
+                        break;
+                    case 8:
+                        shows = Has("Move_Color_Blast_2");
+                        break;
+                    case 9:
+                        shows = Has("Move_Horizontal_Blast") && Has("Move_Bomb_Blast");
+                        break;
+                }
+                if (shows)
                 {
                     helpTextNumber = step;
                     is_help = true;
@@ -625,14 +799,24 @@ namespace Toy_Blast
             Get_Help_element_Available("Move_Horizontal_Blast", out row, out col);
             bool horizontal = row != -1;
             if (!horizontal)
+            {
                 Get_Help_element_Available("Move_Vertical_Blast", out row, out col);
+            }
             if (row == -1)
+            {
                 return;
-            Vector2 from = horizontal ? CellCenter(row, -0.5f) : CellCenter(-0.5f, col), to = horizontal ? CellCenter(row, cols - 0.5f) : CellCenter(rows - 0.5f, col);
-            spriteBatch.Draw(screenManager.blank, from, null, Color.White * 0.4f, horizontal ? 0 : MathHelper.PiOver2, Vector2(0, 0.5f), Vector2((to - from).Length(), 12), SpriteEffects.None, 0);
+            }
+            Vector2 from = CellCenter(-0.5f, col), to = CellCenter(rows - 0.5f, col);
+            if (horizontal)
+            {
+                from = CellCenter(row, -0.5f);
+                to = CellCenter(row, cols - 0.5f);
+            }
+            float angle = horizontal ? 0 : MathHelper.PiOver2;
+            spriteBatch.Draw(screenManager.blank, from, null, Color.White * 0.4f, angle, Vector2(0, 0.5f), Vector2((to - from).Length(), 12), SpriteEffects.None, 0);
             Texture2D head = _assets[8];
-            spriteBatch.Draw(head, from, null, Color.White, horizontal ? 0 : MathHelper.PiOver2, Vector2(head.Width / 2, head.Height / 2), 0.5f, SpriteEffects.FlipHorizontally, 0);
-            spriteBatch.Draw(head, to, null, Color.White, horizontal ? 0 : MathHelper.PiOver2, Vector2(head.Width / 2, head.Height / 2), 0.5f, SpriteEffects.None, 0);
+            spriteBatch.Draw(head, from, null, Color.White, angle, Vector2(head.Width / 2, head.Height / 2), 0.5f, SpriteEffects.FlipHorizontally, 0);
+            spriteBatch.Draw(head, to, null, Color.White, angle, Vector2(head.Width / 2, head.Height / 2), 0.5f, SpriteEffects.None, 0);
         }
 
         /// <summary>
@@ -642,7 +826,9 @@ namespace Toy_Blast
         void PowerTap(int i)
         {
             if (!is_power_active[i])
+            {
                 return;
+            }
             AudioManager.PlaySound("click");
             if (MainPage._power_count[i] == 0)
             {
@@ -650,9 +836,15 @@ namespace Toy_Blast
                 screenManager.setCurrentScreen(PowerAddScreen.Instance, true, false);
                 return;
             }
-            power_selected = power_selected == i ? -1 : i;
             if (power_selected == i)
+            {
+                power_selected = -1;
+            }
+            else
+            {
+                power_selected = i;
                 ShowNextHelp(12 + 3 * i);
+            }
         }
 
         /// <summary>
@@ -665,15 +857,25 @@ namespace Toy_Blast
             string piece = _matrix[row, col];
             bool cube = CheckSimpleBlock(row, col);
             if (piece == "None" || power_selected == 0 && !cube && !IsSpecial(piece) || power_selected > 2 && !cube)
+            {
                 return;
+            }
             if (power_selected == 0)
+            {
                 new Block(row, col, "Tap").DeleteBlockFromList(row, col, true);
+            }
             else if (power_selected == 1)
+            {
                 HorizontalGemRowBlast(row, col, false, true, true, 8, false);
+            }
             else if (power_selected == 2)
+            {
                 VerticalGemColumnBlast(row, col, false, true, true, 8, false);
+            }
             else if (power_selected == 3)
+            {
                 ColorBlastCode(row, col, piece, false, true);
+            }
             else
             {
                 change_row = row;
@@ -724,12 +926,18 @@ namespace Toy_Blast
         void DrawBooster()
         {
             if (power_selected >= 0)
+            {
                 spriteBatch.Draw(SpriteArray[3], Vector2(88 + 77 * power_selected, 705), null, Color.White * 0.6f, 0, Vector2(SpriteArray[3].Width / 2, SpriteArray[3].Height / 2), 1.2f, SpriteEffects.None, 0);
+            }
             if (change_row < 0)
+            {
                 return;
+            }
             spriteBatch.Draw(screenManager.blank, Rectangle(0, 550, Device_Width, 60), Color.Black * 0.7f);
             for (int k = 0; k < colors; k++)
+            {
                 GemsTypeDrawForNoMoreMatch("Move_Block" + (k + 1), 0, 0, ColorChoice(k), -1);
+            }
         }
 
         public override void Update(GameTime gameTime)
@@ -742,11 +950,32 @@ namespace Toy_Blast
             _color_effect.Update();
             _butter_fly.Update();
             _ice_shine.Update();
-            _star_anim.ForEach(a => a.Update());
-            _xml_animations.ForEach(a => a.Update());
-            _xml_animations.RemoveAll(a => a.finished);
-            _supernova_particle_effects.RemoveAll(e => e.Update(seconds));
-            _listOfCollect.RemoveAll(c => c.Update());
+            for (int i = 0; i < _star_anim.Count; i++)
+            {
+                _star_anim[i].Update();
+            }
+            for (int i = 0; i < _xml_animations.Count; i++)
+            {
+                _xml_animations[i].Update();
+                if (_xml_animations[i].finished)
+                {
+                    _xml_animations.RemoveAt(i--);
+                }
+            }
+            for (int i = 0; i < _supernova_particle_effects.Count; i++)
+            {
+                if (_supernova_particle_effects[i].Update(seconds))
+                {
+                    _supernova_particle_effects.RemoveAt(i--);
+                }
+            }
+            for (int i = 0; i < _listOfCollect.Count; i++)
+            {
+                if (_listOfCollect[i].Update())
+                {
+                    _listOfCollect.RemoveAt(i--);
+                }
+            }
 
             // Moves bought or rewarded close the offer; closing it without them loses the level.
             if (is_user_rewarded)
@@ -765,24 +994,38 @@ namespace Toy_Blast
             }
 
             for (int i = 0; i < line_Bullets.Count; i++)
+            {
                 if (line_Bullets[i].Update(seconds))
+                {
                     line_Bullets.RemoveAt(i--);
+                }
+            }
             for (int i = 0; i < _list_Of_Merge_Power.Count; i++)
             {
-                Merge_Power_Action a = _list_Of_Merge_Power[i];
-                if (a.Update(seconds))
+                Merge_Power_Action action = _list_Of_Merge_Power[i];
+                if (action.Update(seconds))
                 {
                     _list_Of_Merge_Power.RemoveAt(i--);
-                    FireMerge(a);
+                    FireMerge(action);
                 }
             }
             for (int i = 0; i < _list_of_color_blast.Count; i++)
+            {
                 if (_list_of_color_blast[i].Update(seconds))
+                {
                     _list_of_color_blast.RemoveAt(i--);
+                }
+            }
 
             if (isUpdateTween)
             {
-                _list_of_new_created_blocks.RemoveAll(b => b.Update(seconds));
+                for (int i = 0; i < _list_of_new_created_blocks.Count; i++)
+                {
+                    if (_list_of_new_created_blocks[i].Update(seconds))
+                    {
+                        _list_of_new_created_blocks.RemoveAt(i--);
+                    }
+                }
                 if (_list_of_new_created_blocks.Count == 0)
                 {
                     isUpdateTween = false;
@@ -821,7 +1064,9 @@ namespace Toy_Blast
             {
                 gesture = TouchPanel.ReadGesture();
                 if (gesture.GestureType != GestureType.Tap)
+                {
                     continue;
+                }
                 if (is_help)
                 {
                     // Continue ends the step; the next shows after the player's next move.
@@ -851,9 +1096,13 @@ namespace Toy_Blast
                     int row, col;
                     GetRowCols(out row, out col);
                     if (row < rows && col < cols && power_selected >= 0)
+                    {
                         UsePower(row, col);
+                    }
                     else if (row < rows && col < cols)
+                    {
                         TapCell(row, col);
+                    }
                 }
             }
             base.Update(gameTime);
@@ -867,44 +1116,84 @@ namespace Toy_Blast
                 for (int j = 0; j < cols; j++)
                 {
                     if (_matrix[i, j] == "None")
+                    {
                         continue;
+                    }
                     spriteBatch.Draw(screenManager.blank, Rectangle(leftGap + j * imageWidth, upperGap + i * imageHeight, imageWidth, imageHeight), ((i + j) % 2 == 0 ? Color.Navy : Color.DarkSlateBlue) * 0.7f);
                     if (!is_shuffling || !CheckSimpleBlock(i, j))
+                    {
                         DrawGems(i, j);
+                    }
                     // A bubble lets the piece under it show through.
                     if (_Bubble_matrix[i, j])
+                    {
                         spriteBatch.Draw(LevelPage.Instance._textures[11], CellCenter(i, j), _sprites["Bubble"]._source, Color.White * 0.5f, _sprites["Bubble"].angle, _sprites["Bubble"].center, _image_mapping_data["Bubble"].scale, SpriteEffects.None, 0);
+                    }
                 }
             }
-            foreach (Fixed_Items item in _list_of_fixed_items)
-                item.Draw(spriteBatch);
-            foreach (Fixed_Items item in _list_of_fixed_items)
-                item.DrawUpperLayer(spriteBatch);
-            foreach (Fixed_Items item in _listOfBowling.Concat(_listOfStack).Concat(_listOfRotor).Concat(_listOfStatue))
-                item.Draw(spriteBatch);
-            foreach (NewBlock b in _list_of_new_created_blocks)
-                GemsTypeDrawForNoMoreMatch(b.name, b.final_row, b.final_col, CellCenter(b.y, b.final_col), -1);
-            foreach (KeyValuePair<string, TweenTexture2D> s in _shuffle)
-                GemsTypeDrawForNoMoreMatch(s.Key, 0, 0, s.Value.getPosition(), -1);
+            foreach (NewBlock block in _list_of_new_created_blocks)
+            {
+                GemsTypeDrawForNoMoreMatch(block.name, block.final_row, block.final_col, CellCenter(block.y, block.final_col), -1);
+            }
+            foreach (KeyValuePair<string, TweenTexture2D> shuffled in _shuffle)
+            {
+                GemsTypeDrawForNoMoreMatch(shuffled.Key, 0, 0, shuffled.Value.getPosition(), -1);
+            }
             DrawImage();
             DrawSides();
-            _list_Of_Merge_Power.ForEach(a => a.Draw(spriteBatch));
-            _list_of_color_blast.ForEach(c => c.Draw(spriteBatch));
-            line_Bullets.ForEach(r => r.Draw(spriteBatch));
-            _xml_animations.ForEach(a => a.Draw(spriteBatch, 0, CellCenter(a.row, a.col), 0.6f));
-            _supernova_particle_effects.ForEach(e => e.Draw(spriteBatch));
+            foreach (Merge_Power_Action action in _list_Of_Merge_Power)
+            {
+                action.Draw(spriteBatch);
+            }
+            foreach (Color_Blast blast in _list_of_color_blast)
+            {
+                blast.Draw(spriteBatch);
+            }
+            foreach (Rocket rocket in line_Bullets)
+            {
+                rocket.Draw(spriteBatch);
+            }
+            foreach (Xml_Animation animation in _xml_animations)
+            {
+                animation.Draw(spriteBatch, 0, CellCenter(animation.row, animation.col), 0.6f);
+            }
+            foreach (SuperNova_Particle_Effect effect in _supernova_particle_effects)
+            {
+                effect.Draw(spriteBatch);
+            }
             DrawHeader(gameTime);
             DrawBooster();
             if (screenManager.screen_orientation == ScreenManager.Orientation.Landscape)
+            {
                 DrawPowerLandScape(gameTime);
-            _listOfCollect.ForEach(c => c.Draw(spriteBatch));
+            }
+            foreach (Collect collect in _listOfCollect)
+            {
+                collect.Draw(spriteBatch);
+            }
             DrawTextDialogue();
-            string text = showMovesBonusText ? "BONUS TIME" : show_you_win_text ? "LEVEL COMPLETE" : noMoreMatchText ? "No more matches" : "";
+            string text = "";
+            if (showMovesBonusText)
+            {
+                text = "BONUS TIME";
+            }
+            else if (show_you_win_text)
+            {
+                text = "LEVEL COMPLETE";
+            }
+            else if (noMoreMatchText)
+            {
+                text = "No more matches";
+            }
             spriteBatch.DrawString(Bitmap_Font, text, Vector2((Device_Width - 0.8f * Bitmap_Font.MeasureString(text).Width) / 2, Device_Height / 2 - 20), Color.White, 0, Vector2(0, 0), 0.8f, SpriteEffects.None, 0);
             if (is_goal_alert)
+            {
                 DrawGoalAlertScreen();
+            }
             if (is_help)
+            {
                 DrawHelpPortrait();
+            }
             base.Draw(gameTime);
         }
     }
