@@ -28,7 +28,7 @@ namespace Shared
 
         public static void PlayEffect(string name)
         {
-            Load(name).Play();
+            PlaySound(name);
         }
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using SQLite;
 
 namespace DBHelper
@@ -57,7 +56,7 @@ namespace DBHelper
         public List<tblStar> ReadAllLevels()
         {
             using (var db = Open())
-                return db.Table<tblStar>().OrderBy(s => s.Level).ToList();
+                return new List<tblStar>(db.Table<tblStar>().OrderBy(star => star.Level));
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 // Stands in for the skeletal animation runtime's pet characters (no runtime is served): a pet
-// skeleton with its current animation, loop and time, drawn as its placeholder image "Spine\<name>".
+// skeleton with its loop and time, drawn as its placeholder image "Spine\<name>".
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Toy_Blast;

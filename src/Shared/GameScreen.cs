@@ -33,9 +33,9 @@ namespace Shared
             return new Rectangle(x, y, width, height);
         }
 
-        protected Color ColorUpdate(int r, int g, int b, int a)
+        protected Color ColorUpdate(int red, int green, int blue, int alpha)
         {
-            return new Color(r, g, b, a);
+            return new Color(red, green, blue, alpha);
         }
 
         // Asset names are written with '\\' as on the phone; the content folder uses '/'.

@@ -1,4 +1,3 @@
-using System;
 using Android.Gms.Ads;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -32,7 +31,6 @@ namespace Shared
         public int Device_Height { get { return GameScreen.Device_Height; } }
         public Microsoft.Xna.Framework.Content.ContentManager Content { get { return Game.Content; } }
 
-        private const string REWARD_AD_ID = "reward", INTERSTITIAL_AD_ID = "interstitial";
         private SpriteBatch spriteBatch;
         private GameScreen currentScreen, popUpScreen, activeScreen;
         private IRewardedVideoAd rewardedVideo;
@@ -58,7 +56,7 @@ namespace Shared
 
             rewardedVideo = MobileAds.GetRewardedVideoAdInstance(_activiy);
             rewardedVideo.RewardedVideoAdListener = _activiy;
-            interstitial = new InterstitialAd(_activiy) { AdUnitId = INTERSTITIAL_AD_ID };
+            interstitial = new InterstitialAd(_activiy);
             interstitial.LoadAd(new AdRequest.Builder().Build());
 
             // Other screens draw the map's textures and the summary panel, so they load first.
@@ -179,7 +177,7 @@ namespace Shared
             if (can_load_reward_video)
             {
                 can_load_reward_video = false;
-                rewardedVideo.LoadAd(REWARD_AD_ID, new AdRequest.Builder().Build());
+                rewardedVideo.LoadAd(new AdRequest.Builder().Build());
             }
             tweenManager.update((float)gameTime.ElapsedGameTime.TotalSeconds);
 

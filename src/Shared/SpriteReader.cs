@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 
@@ -31,7 +30,7 @@ namespace SpriteReader
 		// A dict holds key elements, each followed by its value element.
 		static void Fill(PList dict, XElement element)
 		{
-			List<XElement> items = element.Elements().ToList();
+			List<XElement> items = new List<XElement>(element.Elements());
 			for (int i = 0; i + 1 < items.Count; i += 2)
 			{
 				dict[items[i].Value] = Value(items[i + 1]);
@@ -47,7 +46,12 @@ namespace SpriteReader
 				Fill(dict, element);
 				return dict;
 			case "array":
-				return element.Elements().Select(Value).ToList();
+				List<object> array = new List<object>();
+				foreach (XElement item in element.Elements())
+				{
+					array.Add(Value(item));
+				}
+				return array;
 			case "true":
 				return true;
 			case "false":
@@ -75,8 +79,13 @@ namespace SpriteReader
 
 		public SpriteFrame(string rect, bool rotated, bool flag1, bool flag2)
 		{
-			int[] v = rect.Split(new char[] { '{', '}', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => (int)float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-			_source = rotated ? new Rectangle(v[0], v[1], v[3], v[2]) : new Rectangle(v[0], v[1], v[2], v[3]);
+			string[] numbers = rect.Split(new char[] { '{', '}', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			int[] values = new int[numbers.Length];
+			for (int i = 0; i < numbers.Length; i++)
+			{
+				values[i] = (int)float.Parse(numbers[i], CultureInfo.InvariantCulture);
+			}
+			_source = rotated ? new Rectangle(values[0], values[1], values[3], values[2]) : new Rectangle(values[0], values[1], values[2], values[3]);
 			angle = rotated ? MathHelper.ToRadians(-90) : 0;
 			center = new Vector2(_source.Width / 2f, _source.Height / 2f);
 		}

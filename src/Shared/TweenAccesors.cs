@@ -27,11 +27,17 @@ namespace TweenAccesors
         public void setValues(int tweenType, float[] newValues)
         {
             if (tweenType == 2)
+            {
                 Location = new Vector2(newValues[0], newValues[1]);
+            }
             else if (tweenType == 0)
+            {
                 Location.X = newValues[0];
+            }
             else
+            {
                 Location.Y = newValues[0];
+            }
         }
     }
 
@@ -79,20 +85,26 @@ namespace TweenAccesors
                 returnValues[0] = _rotation;
                 return 1;
             }
-            Vector2 v = tweenType == Anim.SCALE ? _scale : _position;
-            returnValues[0] = v.X;
-            returnValues[1] = v.Y;
+            Vector2 values = tweenType == Anim.SCALE ? _scale : _position;
+            returnValues[0] = values.X;
+            returnValues[1] = values.Y;
             return 2;
         }
 
         public void setValues(int tweenType, float[] newValues)
         {
             if (tweenType == Anim.ANGLE)
+            {
                 _rotation = newValues[0];
+            }
             else if (tweenType == Anim.SCALE)
+            {
                 _scale = new Vector2(newValues[0], newValues[1]);
+            }
             else
+            {
                 _position = new Vector2(newValues[0], newValues[1]);
+            }
         }
     }
 }

@@ -48,9 +48,5 @@ namespace Toy_Blast
         {
             ScreenManager.can_load_reward_video = true;
         }
-
-        public void OnRewardedVideoAdLoaded()
-        {
-        }
     }
 }

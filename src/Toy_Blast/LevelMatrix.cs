@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Serialization;
 using Shared;
 using Toy_Blast.Code_Files;
@@ -9,10 +8,9 @@ namespace Toy_Blast
     /// <summary>
     /// The shipped layouts (levels.xml) and the building of one into the play screen. A row
     /// gives one character per cell: '.' None (a hole), '0' Blank, '1'-'6' cubes, '?' a random
-    /// cube, 'H'/'V' rockets, 'B' a bomb, 'a'-'f' colour magnets, 'M' metal. A bubble row marks
-    /// bubbles with '*'. A drop row lists, for its column, the pieces that fall in before random
-    /// ones. m is the moves, k the number of cube colours, s the score of the first star, h the
-    /// tutorial steps split by ',' (one shows at the start, each next one after a move).
+    /// cube, 'H'/'V' rockets, 'B' a bomb, 'a'-'f' colour magnets, 'M' metal. A bubbles row marks
+    /// bubbles with '*'. A drops row lists, for its column, the pieces that fall in before random
+    /// ones. Tutorial steps are split by ',' (one shows at the start, each next one after a move).
     /// </summary>
     internal sealed class LevelMatrix
     {
@@ -34,14 +32,14 @@ namespace Toy_Blast
         LevelMatrix()
         {
             using (var stream = Activity1._instance.Assets.Open("levels.xml"))
-                layouts = ((Levels)new XmlSerializer(typeof(Levels)).Deserialize(stream)).l;
+                layouts = ((Levels)new XmlSerializer(typeof(Levels)).Deserialize(stream)).levels;
         }
 
         public int Count { get { return layouts.Count; } }
 
-        internal static string Piece(char c, int colors)
+        internal static string Piece(char letter, int colors)
         {
-            switch (c)
+            switch (letter)
             {
                 case '.': return "None";
                 case '0': return "Blank";
@@ -51,52 +49,57 @@ namespace Toy_Blast
                 case 'M': return "Fixed_Metal";
                 case '?': return "Move_Block" + (MainPage.ran.Next(colors) + 1);
             }
-            return c >= 'a' ? "Move_Color_Blast_" + (c - 'a' + 1) : "Move_Block" + c;
+            return letter >= 'a' ? "Move_Color_Blast_" + (letter - 'a' + 1) : "Move_Block" + letter;
         }
 
         public void Level(int id)
         {
-            Layout l = layouts[id];
-            GamePlay g = GamePlay.Instance;
-            int rows = l.r.Count, cols = l.r[0].Length;
-            g.rows = rows;
-            g.cols = cols;
-            g.colors = l.k;
-            g.first_star = l.s;
-            GamePlay.moves = l.m;
-            g._matrix = new string[rows, cols];
-            g.borderMatrix = new string[rows, cols];
-            g.borderMatrix_above = new string[rows, cols];
-            g.temp_calculation_matrix = new string[rows, cols];
-            g._block_type_matrix = new string[rows, cols];
-            g._crystal_animation = new string[rows, cols];
-            g._Bubble_matrix = new bool[rows, cols];
-            g._is_toy_matrix = new bool[rows, cols];
-            g._bombMovesMatrix = new int[rows, cols];
-            g.temp_move_index_matrix = new int[rows, cols];
-            g.drops = new Queue<char>[cols];
+            Layout layout = layouts[id];
+            GamePlay play = GamePlay.Instance;
+            int rows = layout.rows.Count, cols = layout.rows[0].Length;
+            play.rows = rows;
+            play.cols = cols;
+            play.colors = layout.colors;
+            play.first_star = layout.first_star;
+            GamePlay.moves = layout.moves;
+            play._matrix = new string[rows, cols];
+            play.borderMatrix = new string[rows, cols];
+            play.borderMatrix_above = new string[rows, cols];
+            play.temp_calculation_matrix = new string[rows, cols];
+            play._block_type_matrix = new string[rows, cols];
+            play._crystal_animation = new string[rows, cols];
+            play._Bubble_matrix = new bool[rows, cols];
+            play._is_toy_matrix = new bool[rows, cols];
+            play._bombMovesMatrix = new int[rows, cols];
+            play.temp_move_index_matrix = new int[rows, cols];
+            play.drops = new Queue<char>[cols];
             for (int j = 0; j < cols; j++)
             {
-                g.drops[j] = new Queue<char>(l.d != null && j < l.d.Count && l.d[j] != null ? l.d[j] : "");
+                play.drops[j] = new Queue<char>(layout.drops != null && j < layout.drops.Count && layout.drops[j] != null ? layout.drops[j] : "");
                 for (int i = 0; i < rows; i++)
                 {
-                    g._matrix[i, j] = Piece(l.r[i][j], l.k);
-                    g._Bubble_matrix[i, j] = l.b != null && i < l.b.Count && j < l.b[i].Length && l.b[i][j] == '*';
-                    g._block_type_matrix[i, j] = g._crystal_animation[i, j] = "";
-                    g._bombMovesMatrix[i, j] = -1;
+                    play._matrix[i, j] = Piece(layout.rows[i][j], layout.colors);
+                    play._Bubble_matrix[i, j] = layout.bubbles != null && i < layout.bubbles.Count && j < layout.bubbles[i].Length && layout.bubbles[i][j] == '*';
+                    play._block_type_matrix[i, j] = play._crystal_animation[i, j] = "";
+                    play._bombMovesMatrix[i, j] = -1;
                 }
             }
-            g._list_of_target.Clear();
-            for (int i = 0; i < l.g.Count; i++)
+            play._list_of_target.Clear();
+            for (int i = 0; i < layout.goals.Count; i++)
             {
-                g._list_of_target.Add(new Target(l.g[i].n, l.g[i].v, i));
+                play._list_of_target.Add(new Target(layout.goals[i].name, layout.goals[i].count, i));
             }
-            g.help_steps = Steps(l);
+            play.help_steps = Steps(layout);
         }
 
-        static List<int> Steps(Layout l)
+        static List<int> Steps(Layout layout)
         {
-            return (l.h ?? "").Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+            List<int> steps = new List<int>();
+            foreach (string step in (layout.help_steps ?? "").Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                steps.Add(int.Parse(step));
+            }
+            return steps;
         }
 
         /// <summary>
@@ -105,29 +108,36 @@ namespace Toy_Blast
         /// </summary>
         public int FirstWith(int step)
         {
-            return layouts.FindIndex(l => Steps(l).Contains(step));
+            for (int i = 0; i < layouts.Count; i++)
+            {
+                if (Steps(layouts[i]).Contains(step))
+                {
+                    return i;
+                }
+            }
+            return -1;
         }
     }
 
     [XmlRoot("levels")]
     public class Levels
     {
-        [XmlElement("l")] public List<Layout> l;
+        [XmlElement("level")] public List<Layout> levels;
     }
 
     public class Layout
     {
-        [XmlAttribute] public int m, k = 6, s = 500;
-        [XmlAttribute] public string h;
-        [XmlElement("g")] public List<Goal> g;
-        [XmlElement("r")] public List<string> r;
-        [XmlElement("b")] public List<string> b;
-        [XmlElement("d")] public List<string> d;
+        [XmlAttribute] public int moves, colors = 6, first_star = 500;
+        [XmlAttribute] public string help_steps;
+        [XmlElement("goal")] public List<Goal> goals;
+        [XmlElement("row")] public List<string> rows;
+        [XmlElement("bubbles")] public List<string> bubbles;
+        [XmlElement("drops")] public List<string> drops;
     }
 
     public class Goal
     {
-        [XmlAttribute] public string n;
-        [XmlAttribute] public int v;
+        [XmlAttribute] public string name;
+        [XmlAttribute] public int count;
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for the skeletal animation runtime's wrapper from the game's other project (no
-// runtime is served): a skeleton at a position, drawn as its placeholder image "Spine\<name>".
+// runtime is served): a skeleton drawn at an offset as its placeholder image "Spine\<name>".
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Shared;
@@ -12,7 +12,6 @@ namespace Penguin_Rescue
 
         public SpineAnimation(Vector2 position, string name, int offsetX, int offsetY, bool loop) : base(name, loop)
         {
-            this.position = position;
             offset = new Vector2(offsetX, offsetY);
         }
 

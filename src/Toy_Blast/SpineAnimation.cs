@@ -1,6 +1,6 @@
 // Stands in for the skeletal animation runtime the game drove its animated characters with (no
-// runtime is served): a skeleton keeps its position, current animation, loop and time, and is
-// drawn as its placeholder image "Spine\<name>".
+// runtime is served): a skeleton keeps its loop and time, and is drawn as its placeholder image
+// "Spine\<name>".
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -10,10 +10,9 @@ namespace Toy_Blast
 {
     internal class SpineAnimation
     {
-        protected string name, animation = "animation";
+        protected string name;
         protected bool loop;
         protected float time;
-        public Vector2 position;
         Texture2D image;
 
         public SpineAnimation(string name, bool loop)
@@ -33,7 +32,6 @@ namespace Toy_Blast
 
         public void SetAnimation(string animation, bool loop)
         {
-            this.animation = animation;
             Initialize(loop);
         }
 
@@ -57,7 +55,6 @@ namespace Toy_Blast
             {
                 image = screenManager.Content.Load<Texture2D>("Spine/" + name);
             }
-            this.position = position;
             float scale = loop ? 1f + 0.05f * (float)Math.Sin(time * MathHelper.TwoPi) : Math.Min(1f, 0.2f + time * 1.6f);
             spriteBatch.Draw(image, position, null, Color.White, 0, new Vector2(image.Width / 2, image.Height), scale, SpriteEffects.None, 0);
         }

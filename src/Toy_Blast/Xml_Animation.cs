@@ -33,7 +33,9 @@ namespace Toy_Blast
         public void Update()
         {
             if (frames.Count == 0 || (finished && !loop) || ++tick < (slow ? 4 : 2))
+            {
                 return;
+            }
             tick = 0;
             if (++frame == frames.Count)
             {
@@ -45,9 +47,11 @@ namespace Toy_Blast
         public void Draw(SpriteBatch spriteBatch, float rotation, Vector2 position, float scale)
         {
             if (frames.Count == 0)
+            {
                 return;
-            SpriteReader.SpriteFrame f = frames[frame];
-            spriteBatch.Draw(LevelPage.Instance._textures[12], position, f._source, Color.White, f.angle + rotation, f.center, scale, SpriteEffects.None, 0);
+            }
+            SpriteReader.SpriteFrame sprite = frames[frame];
+            spriteBatch.Draw(LevelPage.Instance._textures[12], position, sprite._source, Color.White, sprite.angle + rotation, sprite.center, scale, SpriteEffects.None, 0);
         }
     }
 }

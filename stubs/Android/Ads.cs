@@ -7,34 +7,23 @@ namespace Android.Gms.Ads
 {
     public interface IRewardItem
     {
-        string Type { get; }
-        int Amount { get; }
     }
 
     public class RewardItem : IRewardItem
     {
-        public string Type { get; }
-        public int Amount { get; }
-
-        public RewardItem(string type, int amount)
-        {
-            Type = type;
-            Amount = amount;
-        }
     }
 
     public interface IRewardedVideoAdListener
     {
         void OnRewarded(IRewardItem reward);
         void OnRewardedVideoAdClosed();
-        void OnRewardedVideoAdLoaded();
     }
 
     public interface IRewardedVideoAd
     {
         IRewardedVideoAdListener RewardedVideoAdListener { get; set; }
         bool IsLoaded { get; }
-        void LoadAd(string adUnitId, AdRequest request);
+        void LoadAd(AdRequest request);
         void Show();
     }
 
@@ -67,21 +56,23 @@ namespace Android.Gms.Ads
             public IRewardedVideoAdListener RewardedVideoAdListener { get; set; }
             public bool IsLoaded { get; private set; }
 
-            public void LoadAd(string adUnitId, AdRequest request)
+            public void LoadAd(AdRequest request)
             {
-                if (!AdRequest.Fill)
-                    return;
-                IsLoaded = true;
-                RewardedVideoAdListener?.OnRewardedVideoAdLoaded();
+                if (AdRequest.Fill)
+                {
+                    IsLoaded = true;
+                }
             }
 
             public void Show()
             {
                 if (!IsLoaded)
+                {
                     return;
+                }
                 Console.WriteLine("Rewarded video shown");
                 IsLoaded = false;
-                RewardedVideoAdListener?.OnRewarded(new RewardItem("coins", 1));
+                RewardedVideoAdListener?.OnRewarded(new RewardItem());
                 RewardedVideoAdListener?.OnRewardedVideoAdClosed();
             }
         }
@@ -89,7 +80,6 @@ namespace Android.Gms.Ads
 
     public class InterstitialAd
     {
-        public string AdUnitId { get; set; }
         public bool IsLoaded { get; private set; }
 
         public InterstitialAd(Android.App.Activity context)
@@ -104,7 +94,9 @@ namespace Android.Gms.Ads
         public void Show()
         {
             if (!IsLoaded)
+            {
                 return;
+            }
             Console.WriteLine("Interstitial shown");
             IsLoaded = false;
         }

@@ -27,12 +27,16 @@ namespace Android
             {
                 Rectangle bounds = Game.Window.ClientBounds;
                 if (mouse.X < 0 || mouse.Y < 0 || mouse.X >= bounds.Width || mouse.Y >= bounds.Height)
+                {
                     return;
+                }
                 _id++;
                 AddEvent(TouchLocationState.Pressed, mouse.Position.ToVector2());
             }
             else if (_down)
+            {
                 AddEvent(pressed ? TouchLocationState.Moved : TouchLocationState.Released, mouse.Position.ToVector2());
+            }
             _down = pressed;
         }
 

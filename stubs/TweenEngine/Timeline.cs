@@ -48,7 +48,9 @@ namespace TweenEngine
         public Timeline end()
         {
             if (current.parent != null)
+            {
                 current = current.parent;
+            }
             return this;
         }
 
@@ -78,7 +80,9 @@ namespace TweenEngine
                 {
                     dt = children[index].Step(dt);
                     if (dt < 0)
+                    {
                         return -1;
+                    }
                 }
                 return dt;
             }
@@ -87,12 +91,18 @@ namespace TweenEngine
             foreach (BaseTween child in children)
             {
                 if (child.done)
+                {
                     continue;
-                float r = child.Step(dt);
-                if (r < 0)
+                }
+                float childLeft = child.Step(dt);
+                if (childLeft < 0)
+                {
                     finished = false;
-                else if (r < left)
-                    left = r;
+                }
+                else if (childLeft < left)
+                {
+                    left = childLeft;
+                }
             }
             return finished ? left : -1;
         }
@@ -100,7 +110,9 @@ namespace TweenEngine
         internal override void Kill(object target)
         {
             foreach (BaseTween child in children)
+            {
                 child.Kill(target);
+            }
         }
     }
 }

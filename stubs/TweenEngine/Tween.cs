@@ -66,9 +66,9 @@ namespace TweenEngine
             return tween;
         }
 
-        public Tween target(float v)
+        public Tween target(float value)
         {
-            return Target(false, v);
+            return Target(false, value);
         }
 
         public Tween target(float v1, float v2)
@@ -76,23 +76,25 @@ namespace TweenEngine
             return Target(false, v1, v2);
         }
 
-        public Tween targetRelative(float v)
+        public Tween targetRelative(float value)
         {
-            return Target(true, v);
+            return Target(true, value);
         }
 
-        Tween Target(bool rel, params float[] v)
+        Tween Target(bool isRelative, params float[] targetValues)
         {
-            relative = rel;
-            v.CopyTo(end, 0);
+            relative = isRelative;
+            targetValues.CopyTo(end, 0);
             if (isSet)
+            {
                 ((TweenAccessor)obj).setValues(type, end);
+            }
             return this;
         }
 
-        public Tween ease(TweenEquation e)
+        public Tween ease(TweenEquation easing)
         {
-            equation = e;
+            equation = easing;
             return this;
         }
 
@@ -111,15 +113,21 @@ namespace TweenEngine
         protected override float Run(float dt)
         {
             if (killed)
+            {
                 return dt;
+            }
             TweenAccessor accessor = (TweenAccessor)obj;
             if (!begun)
             {
                 begun = true;
                 count = accessor.getValues(type, from);
                 if (relative)
+                {
                     for (int i = 0; i < count; i++)
+                    {
                         end[i] += from[i];
+                    }
+                }
             }
             elapsed += dt;
             if (elapsed >= duration)
@@ -127,9 +135,11 @@ namespace TweenEngine
                 accessor.setValues(type, end);
                 return elapsed - duration;
             }
-            float t = equation.compute(elapsed / duration);
+            float progress = equation(elapsed / duration);
             for (int i = 0; i < count; i++)
-                values[i] = from[i] + (end[i] - from[i]) * t;
+            {
+                values[i] = from[i] + (end[i] - from[i]) * progress;
+            }
             accessor.setValues(type, values);
             return -1;
         }
@@ -137,7 +147,9 @@ namespace TweenEngine
         internal override void Kill(object target)
         {
             if (obj == target)
+            {
                 killed = true;
+            }
         }
     }
 }

@@ -16,50 +16,78 @@ namespace TweenEngine
         public void update(float deltaSeconds)
         {
             for (int i = 0; i < running.Count; i++)
+            {
                 running[i].Step(deltaSeconds);
-            running.RemoveAll(t => t.done);
+            }
+            running.RemoveAll(IsDone);
+        }
+
+        static bool IsDone(BaseTween tween)
+        {
+            return tween.done;
         }
 
         // Stops every tween on the target, also those inside timelines; values stay where they are.
         public void killTarget(object target)
         {
             foreach (BaseTween tween in running)
+            {
                 tween.Kill(target);
+            }
         }
     }
 
-    public class TweenEquation
-    {
-        readonly Func<float, float> function;
+    public delegate float TweenEquation(float time);
 
-        public TweenEquation(Func<float, float> f)
-        {
-            function = f;
-        }
-
-        public float compute(float t)
-        {
-            return function(t);
-        }
-    }
-
-    // Penner's easing equations, t from 0 to 1.
+    // Penner's easing equations, time from 0 to 1.
     public static class TweenEquations
     {
-        const float S = 1.70158f, TwoPi = (float)(2 * Math.PI);
+        const float Overshoot = 1.70158f, TwoPi = (float)(2 * Math.PI);
 
-        public static readonly TweenEquation easeNone = new TweenEquation(t => t);
-        public static readonly TweenEquation easeInBack = new TweenEquation(t => t * t * ((S + 1) * t - S));
-        public static readonly TweenEquation easeOutBack = new TweenEquation(t => { t -= 1; return t * t * ((S + 1) * t + S) + 1; });
-        public static readonly TweenEquation easeOutElastic = new TweenEquation(t =>
-            t <= 0 ? 0 : t >= 1 ? 1 : (float)(Math.Pow(2, -10 * t) * Math.Sin((t - 0.075f) * TwoPi / 0.3f)) + 1);
-        public static readonly TweenEquation easeInOutElastic = new TweenEquation(t =>
+        public static readonly TweenEquation easeNone = None;
+        public static readonly TweenEquation easeInBack = InBack;
+        public static readonly TweenEquation easeOutBack = OutBack;
+        public static readonly TweenEquation easeOutElastic = OutElastic;
+        public static readonly TweenEquation easeInOutElastic = InOutElastic;
+
+        static float None(float time)
         {
-            if (t <= 0 || t >= 1)
-                return t <= 0 ? 0 : 1;
-            t = t * 2 - 1;
-            float wave = (float)Math.Sin((t - 0.1125f) * TwoPi / 0.45f);
-            return t < 0 ? -0.5f * (float)Math.Pow(2, 10 * t) * wave : 0.5f * (float)Math.Pow(2, -10 * t) * wave + 1;
-        });
+            return time;
+        }
+
+        static float InBack(float time)
+        {
+            return time * time * ((Overshoot + 1) * time - Overshoot);
+        }
+
+        static float OutBack(float time)
+        {
+            time -= 1;
+            return time * time * ((Overshoot + 1) * time + Overshoot) + 1;
+        }
+
+        static float OutElastic(float time)
+        {
+            if (time <= 0 || time >= 1)
+            {
+                return time <= 0 ? 0 : 1;
+            }
+            return (float)(Math.Pow(2, -10 * time) * Math.Sin((time - 0.075f) * TwoPi / 0.3f)) + 1;
+        }
+
+        static float InOutElastic(float time)
+        {
+            if (time <= 0 || time >= 1)
+            {
+                return time <= 0 ? 0 : 1;
+            }
+            time = time * 2 - 1;
+            float wave = (float)Math.Sin((time - 0.1125f) * TwoPi / 0.45f);
+            if (time < 0)
+            {
+                return -0.5f * (float)Math.Pow(2, 10 * time) * wave;
+            }
+            return 0.5f * (float)Math.Pow(2, -10 * time) * wave + 1;
+        }
     }
 }

@@ -23,28 +23,42 @@ namespace Toy_Blast.Code_Files
         /// </summary>
         public void DeleteBlockFromList(int row, int col, bool show_effect)
         {
-            GamePlay g = GamePlay.Instance;
-            string name = g._matrix[row, col];
+            GamePlay play = GamePlay.Instance;
+            string name = play._matrix[row, col];
             if (name == "None" || name == "Blank")
+            {
                 return;
+            }
             if (name == "Move_Horizontal_Blast")
-                g.HorizontalGemRowBlast(row, col);
+            {
+                play.HorizontalGemRowBlast(row, col);
+            }
             else if (name == "Move_Vertical_Blast")
-                g.VerticalGemColumnBlast(row, col);
+            {
+                play.VerticalGemColumnBlast(row, col);
+            }
             else if (name == "Move_Bomb_Blast")
-                g.BombGemDeletion(row, col, collect);
+            {
+                play.BombGemDeletion(row, col, collect);
+            }
             else if (name.StartsWith("Move_Color_Blast"))
-                g.ColorBlastCode(row, col, "Move_Block" + name[name.Length - 1]);
+            {
+                play.ColorBlastCode(row, col, "Move_Block" + name[name.Length - 1]);
+            }
             else
             {
                 int id;
-                if (collect && g.ResourcesToCollect(name, out id))
-                    g._listOfCollect.Add(new Collect(row, col, id, g._listOfCollect.Count % 10, false, false));
-                g.PopBubble(row, col);
+                if (collect && play.ResourcesToCollect(name, out id))
+                {
+                    play._listOfCollect.Add(new Collect(row, col, id, play._listOfCollect.Count % 10, false, false));
+                }
+                play.PopBubble(row, col);
                 if (show_effect)
-                    g._supernova_particle_effects.Add(new SuperNova_Particle_Effect(name, g.CellCenter(row, col)));
-                g.AddScore(20);
-                g._matrix[row, col] = "Blank";
+                {
+                    play._supernova_particle_effects.Add(new SuperNova_Particle_Effect(name, play.CellCenter(row, col)));
+                }
+                play.AddScore(20);
+                play._matrix[row, col] = "Blank";
             }
         }
     }

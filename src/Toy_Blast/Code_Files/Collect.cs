@@ -24,28 +24,30 @@ namespace Toy_Blast.Code_Files
         }
 
         /// <summary>
-        /// The goal's own piece; spin turns it on its way, direct flies it without the pop.
+        /// The goal's own piece, popping on its way (spin and direct are unused).
         /// </summary>
         public Collect(int row, int col, int id, float delay, bool spin, bool direct)
         {
             string name = GamePlay.Instance._list_of_target[id].name;
-            Start(row, col, id, 11, name, GamePlay.Instance._image_mapping_data[name].scale, delay, spin ? 4 : direct ? 2 : 0);
+            Start(row, col, id, 11, name, GamePlay.Instance._image_mapping_data[name].scale, delay, 0);
         }
 
         void Start(int row, int col, int id, int texture_index, string name, float scale, float delay, int type)
         {
-            GamePlay g = GamePlay.Instance;
+            GamePlay play = GamePlay.Instance;
             this.id = id;
             frame = GamePlay._sprites[name];
-            target = g._list_of_target[id].Center;
-            tween = new TweenTexture2D(Shared.LevelPage.Instance._textures[texture_index], g.CellCenter(row, col), new Vector2(scale, scale), 0, Color.White);
-            g.UpdateTween(tween, target, tween.getPosition(), delay, type);
+            target = play._list_of_target[id].Center;
+            tween = new TweenTexture2D(Shared.LevelPage.Instance._textures[texture_index], play.CellCenter(row, col), new Vector2(scale, scale), 0, Color.White);
+            play.UpdateTween(tween, target, tween.getPosition(), delay, type);
         }
 
         public bool Update()
         {
             if (tween.getPosition() != target)
+            {
                 return false;
+            }
             GamePlay.Instance._list_of_target[id]._level_display_count--;
             return true;
         }

@@ -20,46 +20,62 @@ namespace Toy_Blast.Code_Files
 
         public Color_Blast(int row, int col, string color, string change)
         {
-            GamePlay g = GamePlay.Instance;
+            GamePlay play = GamePlay.Instance;
             this.row = row;
             this.col = col;
             this.color = color;
             this.change = change;
-            if (g._matrix[row, col].StartsWith("Move_Color_Blast"))
-                g._matrix[row, col] = "Blank";
-            for (int i = 0; i < g.rows; i++)
-                for (int j = 0; j < g.cols; j++)
-                    if (g._matrix[i, j] == color)
+            if (play._matrix[row, col].StartsWith("Move_Color_Blast"))
+            {
+                play._matrix[row, col] = "Blank";
+            }
+            for (int i = 0; i < play.rows; i++)
+            {
+                for (int j = 0; j < play.cols; j++)
+                {
+                    if (play._matrix[i, j] == color)
+                    {
                         targets.Add(new Point(i, j));
+                    }
+                }
+            }
         }
 
         public bool Update(float seconds)
         {
-            GamePlay g = GamePlay.Instance;
+            GamePlay play = GamePlay.Instance;
             time += seconds;
             if (time < 0.6f)
-                return false;
-            for (int k = 0; k < targets.Count; k++)
             {
-                Point p = targets[k];
-                if (g._matrix[p.X, p.Y] != color)
+                return false;
+            }
+            for (int i = 0; i < targets.Count; i++)
+            {
+                Point cell = targets[i];
+                if (play._matrix[cell.X, cell.Y] != color)
+                {
                     continue;
+                }
                 if (change != "")
-                    g._matrix[p.X, p.Y] = change == "Move_Horizontal_Blast" && k % 2 == 1 ? "Move_Vertical_Blast" : change;
+                {
+                    play._matrix[cell.X, cell.Y] = change == "Move_Horizontal_Blast" && i % 2 == 1 ? "Move_Vertical_Blast" : change;
+                }
                 if (!change.StartsWith("Move_Block"))
-                    new Block(p.X, p.Y, "Color_Blast").DeleteBlockFromList(p.X, p.Y, true);
+                {
+                    new Block(cell.X, cell.Y, "Color_Blast").DeleteBlockFromList(cell.X, cell.Y, true);
+                }
             }
             return true;
         }
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            GamePlay g = GamePlay.Instance;
-            Vector2 from = g.CellCenter(row, col);
-            foreach (Point p in targets)
+            GamePlay play = GamePlay.Instance;
+            Vector2 from = play.CellCenter(row, col);
+            foreach (Point cell in targets)
             {
-                Vector2 to = g.CellCenter(p.X, p.Y) - from;
-                spriteBatch.Draw(g.screenManager.blank, from, null, Color.White * 0.7f, (float)System.Math.Atan2(to.Y, to.X), new Vector2(0, 0.5f),
+                Vector2 to = play.CellCenter(cell.X, cell.Y) - from;
+                spriteBatch.Draw(play.screenManager.blank, from, null, Color.White * 0.7f, (float)System.Math.Atan2(to.Y, to.X), new Vector2(0, 0.5f),
                     new Vector2(to.Length() * System.Math.Min(1, time / 0.4f), 4), SpriteEffects.None, 0);
             }
         }
@@ -69,10 +85,10 @@ namespace Toy_Blast.Code_Files
         /// </summary>
         public void DrawOverRing(SpriteBatch spriteBatch)
         {
-            GamePlay g = GamePlay.Instance;
-            SpriteReader.SpriteFrame f = GamePlay._sprites["Collect_Color_Blast"];
-            spriteBatch.Draw(Shared.LevelPage.Instance._textures[11], g.CellCenter(row, col), f._source, Color.White, f.angle + time * 6, f.center,
-                g._image_mapping_data["Collect_Color_Blast"].scale * 1.4f, SpriteEffects.None, 0);
+            GamePlay play = GamePlay.Instance;
+            SpriteReader.SpriteFrame frame = GamePlay._sprites["Collect_Color_Blast"];
+            spriteBatch.Draw(Shared.LevelPage.Instance._textures[11], play.CellCenter(row, col), frame._source, Color.White, frame.angle + time * 6, frame.center,
+                play._image_mapping_data["Collect_Color_Blast"].scale * 1.4f, SpriteEffects.None, 0);
         }
     }
 }

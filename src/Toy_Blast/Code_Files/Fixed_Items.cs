@@ -26,7 +26,9 @@ namespace Toy_Blast.Code_Files
         public void DrawUpperLayer(SpriteBatch spriteBatch)
         {
             if (GamePlay._sprites.ContainsKey(Matrix_value + "_top"))
+            {
                 GamePlay.Instance.DrawPiece(Matrix_value + "_top", row, col);
+            }
         }
     }
 }

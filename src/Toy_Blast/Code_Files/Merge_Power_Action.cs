@@ -12,7 +12,7 @@ namespace Toy_Blast.Code_Files
     internal class Merge_Power_Action
     {
         public int row, col, count;
-        public string kind, color;
+        public string kind;
         public bool check_collect;
         float time;
 
@@ -21,7 +21,6 @@ namespace Toy_Blast.Code_Files
             this.row = row;
             this.col = col;
             this.kind = kind;
-            this.color = color;
             this.count = count;
             this.check_collect = check_collect;
         }
@@ -37,11 +36,11 @@ namespace Toy_Blast.Code_Files
         /// </summary>
         public void Draw(SpriteBatch spriteBatch)
         {
-            GamePlay g = GamePlay.Instance;
+            GamePlay play = GamePlay.Instance;
             string name = kind.Contains("Bomb") ? "Move_Bomb_Blast" : "Move_Horizontal_Blast";
-            SpriteReader.SpriteFrame f = GamePlay._sprites[name];
-            spriteBatch.Draw(Shared.LevelPage.Instance._textures[11], g.CellCenter(row, col), f._source, Color.White, f.angle + time * 10, f.center,
-                g._image_mapping_data[name].scale * (1 + time * (count > 1 ? 4 : 2)), SpriteEffects.None, 0);
+            SpriteReader.SpriteFrame frame = GamePlay._sprites[name];
+            spriteBatch.Draw(Shared.LevelPage.Instance._textures[11], play.CellCenter(row, col), frame._source, Color.White, frame.angle + time * 10, frame.center,
+                play._image_mapping_data[name].scale * (1 + time * (count > 1 ? 4 : 2)), SpriteEffects.None, 0);
         }
     }
 }

@@ -15,17 +15,17 @@ namespace Toy_Blast.Code_Files
 
         public NewBlock(int row, int col, int gap, bool on_board)
         {
-            GamePlay g = GamePlay.Instance;
+            GamePlay play = GamePlay.Instance;
             final_col = col;
             if (on_board)
             {
-                name = g._matrix[row, col];
+                name = play._matrix[row, col];
                 final_row = row + gap;
                 y = row;
             }
             else
             {
-                name = g.NextDrop(col);
+                name = play.NextDrop(col);
                 final_row = row;
                 y = -(++_gap[col]);
             }
@@ -39,7 +39,9 @@ namespace Toy_Blast.Code_Files
             speed = System.Math.Min(speed + 40 * seconds, 16);
             y += speed * seconds;
             if (y < final_row)
+            {
                 return false;
+            }
             GamePlay.Instance._matrix[final_row, final_col] = name;
             return true;
         }

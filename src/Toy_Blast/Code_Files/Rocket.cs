@@ -28,7 +28,9 @@ namespace Toy_Blast.Code_Files
             this.sprite = sprite;
             this.check_collect = check_collect;
             if (can_blank)
+            {
                 GamePlay.Instance._matrix[row, col] = "Blank";
+            }
         }
 
         /// <summary>
@@ -36,18 +38,18 @@ namespace Toy_Blast.Code_Files
         /// </summary>
         public bool Update(float seconds)
         {
-            GamePlay g = GamePlay.Instance;
+            GamePlay play = GamePlay.Instance;
             distance += 900 * seconds;
-            int reach = (int)(distance / g.imageWidth + 0.5f);
-            bool done = reach > Math.Max(g.rows, g.cols);
-            for (int i = 0; i < g._listOfMatchedBlock.Count; i++)
+            int reach = (int)(distance / play.imageWidth + 0.5f);
+            bool done = reach > Math.Max(play.rows, play.cols);
+            for (int i = 0; i < play._listOfMatchedBlock.Count; i++)
             {
-                Block b = g._listOfMatchedBlock[i];
-                if (b.attaching_object == tag && (done || Math.Abs(horizontal ? b.Col - col : b.Row - row) <= reach))
+                Block block = play._listOfMatchedBlock[i];
+                if (block.attaching_object == tag && (done || Math.Abs(horizontal ? block.Col - col : block.Row - row) <= reach))
                 {
-                    g._listOfMatchedBlock.RemoveAt(i--);
-                    b.collect = check_collect;
-                    b.DeleteBlockFromList(b.Row, b.Col, true);
+                    play._listOfMatchedBlock.RemoveAt(i--);
+                    block.collect = check_collect;
+                    block.DeleteBlockFromList(block.Row, block.Col, true);
                 }
             }
             return done;
@@ -55,16 +57,18 @@ namespace Toy_Blast.Code_Files
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            GamePlay g = GamePlay.Instance;
-            Vector2 start = g.CellCenter(row, col), axis = horizontal ? Vector2.UnitX : Vector2.UnitY;
+            GamePlay play = GamePlay.Instance;
+            Vector2 start = play.CellCenter(row, col), axis = horizontal ? Vector2.UnitX : Vector2.UnitY;
             if (fog)
             {
                 Vector2 from = start - axis * distance - new Vector2(axis.Y, axis.X) * 6;
-                spriteBatch.Draw(g.screenManager.blank, new Rectangle((int)from.X, (int)from.Y, horizontal ? (int)(2 * distance) : 12, horizontal ? 12 : (int)(2 * distance)), Color.White * 0.4f);
+                spriteBatch.Draw(play.screenManager.blank, new Rectangle((int)from.X, (int)from.Y, horizontal ? (int)(2 * distance) : 12, horizontal ? 12 : (int)(2 * distance)), Color.White * 0.4f);
             }
             if (!show)
+            {
                 return;
-            Texture2D head = g._assets[sprite];
+            }
+            Texture2D head = play._assets[sprite];
             for (int side = -1; side <= 1; side += 2)
             {
                 spriteBatch.Draw(head, start + side * axis * distance, null, Color.White, horizontal ? 0 : MathHelper.PiOver2, new Vector2(head.Width / 2, head.Height / 2), 0.5f, side < 0 ? SpriteEffects.FlipHorizontally : SpriteEffects.None, 0);

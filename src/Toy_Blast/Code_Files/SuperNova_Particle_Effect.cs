@@ -39,9 +39,13 @@ namespace Toy_Blast.Code_Files
         public void Draw(SpriteBatch spriteBatch)
         {
             if (frame == null)
+            {
                 return;
+            }
             for (int i = 0; i < 8; i++)
+            {
                 spriteBatch.Draw(LevelPage.Instance._textures[11], position[i], frame._source, Color.White * (1 - time / 0.6f), frame.angle + time * 8, frame.center, 12f / frame._source.Width, SpriteEffects.None, 0);
+            }
         }
     }
 }

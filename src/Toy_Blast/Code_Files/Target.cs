@@ -33,9 +33,13 @@ namespace Toy_Blast.Code_Files
         {
             Draw(spriteBatch, position, 0.8f);
             if (_level_display_count > 0)
+            {
                 spriteBatch.DrawString(GameScreen.Bitmap_Font, _level_display_count + "", position + new Vector2(30, 24), Color.White, 0, Vector2.Zero, 0.45f, SpriteEffects.None, 0);
+            }
             else
+            {
                 spriteBatch.Draw(GamePlay.Instance.SpriteArray[9], position + new Vector2(28, 22), Color.White);
+            }
         }
 
         /// <summary>
@@ -43,9 +47,9 @@ namespace Toy_Blast.Code_Files
         /// </summary>
         public void Draw(SpriteBatch spriteBatch, Vector2 position, float scale)
         {
-            GamePlay.ImageData m = GamePlay.Instance._image_mapping_data[name];
-            SpriteReader.SpriteFrame f = GamePlay._sprites[m.image_name];
-            spriteBatch.Draw(LevelPage.Instance._textures[m.texture_index], position + new Vector2(25, 25) * scale, f._source, Color.White, f.angle, f.center, m.scale * scale, SpriteEffects.None, 0);
+            GamePlay.ImageData data = GamePlay.Instance._image_mapping_data[name];
+            SpriteReader.SpriteFrame frame = GamePlay._sprites[data.image_name];
+            spriteBatch.Draw(LevelPage.Instance._textures[data.texture_index], position + new Vector2(25, 25) * scale, frame._source, Color.White, frame.angle, frame.center, data.scale * scale, SpriteEffects.None, 0);
         }
     }
 }
