@@ -11,7 +11,9 @@ namespace Toy_Blast.Tests
 {
     /// <summary>
     /// Starts the real game once, as the launcher does, with its database in a fresh HOME, and
-    /// runs it frame by frame; taps go in as touches on the game window's touch panel.
+    /// runs it frame by frame, one fixed-step update a frame whatever the wall clock did (no
+    /// catch-up, no sleep while the window is inactive); taps go in as touches on the game
+    /// window's touch panel.
     /// </summary>
     public sealed class GameFixture : IDisposable
     {
@@ -30,6 +32,8 @@ namespace Toy_Blast.Tests
             Game = new Game1(activity);
             activity.SetContentView(Game);
             Screens = Game.screenManager;
+            Game.MaxElapsedTime = Game.TargetElapsedTime;
+            Game.InactiveSleepTime = TimeSpan.Zero;
             Game.RunOneFrame();
         }
 
@@ -61,6 +65,26 @@ namespace Toy_Blast.Tests
             Frames(2);
             add.Invoke(state, new object[] { touch_id, TouchLocationState.Released, new Vector2(x, y) });
             Frames(2);
+        }
+
+        /// <summary>
+        /// From MainPage through its play button to the map of the newest level saved; with a
+        /// marker, until the marker has walked in and opened that level's panel. A panel left open
+        /// by an earlier test is closed first, or the wait would hold at once and the new panel
+        /// open later over the test.
+        /// </summary>
+        public void OpenMap(bool marker = true)
+        {
+            LevelPage map = LevelPage.Instance;
+            map.isPlayScreen = false;
+            MainPage.Instance.Initialize();
+            Screens.setCurrentScreen(MainPage.Instance, false, false);
+            Tap(240, 400);
+            Assert.Same(map, Screens.CurrentScreen);
+            if (marker)
+            {
+                Until(() => map.isPlayScreen && !Field<bool>(map, "is_first_time"));
+            }
         }
 
         public static T Field<T>(object owner, string name)

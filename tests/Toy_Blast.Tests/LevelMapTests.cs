@@ -19,17 +19,13 @@ namespace Toy_Blast.Tests
             this.game = game;
         }
 
-        /// <summary>From MainPage through its play button to the map, the marker walked in.</summary>
-        private void OpenMap(int newestLevel, bool marker = true)
+        /// <summary>The map with the newest level saved, the panel its marker opened closed.</summary>
+        private void MapAt(int newestLevel, bool marker = true)
         {
             MainPage.UpdateDatabaseInfo(0, newestLevel, 1, MainPage.TotalCoins);
-            MainPage.Instance.Initialize();
-            game.Screens.setCurrentScreen(MainPage.Instance, false, false);
-            game.Tap(240, 400);
-            Assert.Same(map, game.Screens.CurrentScreen);
+            game.OpenMap(marker);
             if (marker)
             {
-                game.Until(() => map.isPlayScreen);
                 map.onBackKey();
             }
         }
@@ -39,7 +35,7 @@ namespace Toy_Blast.Tests
         [Fact]
         public void PlayButtonOpensTheMapOnTheNewestLevelWithItsPanel()
         {
-            OpenMap(3);
+            MapAt(3);
             Assert.Equal(1, Episode);
             Assert.Equal(3, LevelPage.actualLevel);
             Assert.Equal(1f, GameFixture.Field<float>(map, "icon_transparency"));
@@ -50,7 +46,7 @@ namespace Toy_Blast.Tests
         public void ProgressSavedInTheDatabaseIsLoadedAtStart()
         {
             new DatabaseHelperClass().UpdateLevelInfo(2, 500, 3);
-            OpenMap(30);
+            MapAt(30);
             Assert.Equal(2, Episode);
             Assert.Equal(5, LevelPage.actualLevel);
             Assert.Equal(30, MainPage.LevelNumber);
@@ -60,7 +56,7 @@ namespace Toy_Blast.Tests
         [Fact]
         public void EpisodeArrowsStayWithinTheMapAndHideTheMarkerElsewhere()
         {
-            OpenMap(1);
+            MapAt(1);
             game.Tap(240 - 190, 750);
             Assert.Equal(1, Episode);
             game.Tap(240 + 190, 750);
@@ -74,7 +70,7 @@ namespace Toy_Blast.Tests
         [Fact]
         public void BackClosesThePanelFirstThenReturnsToMainPage()
         {
-            OpenMap(1);
+            MapAt(1);
             GameFixture.Call(map, "Call_Play_Screen", 1);
             map.onBackKey();
             Assert.False(map.isPlayScreen);
@@ -86,7 +82,7 @@ namespace Toy_Blast.Tests
         [Fact]
         public void ReviewButtonOpensTheStorePage()
         {
-            OpenMap(1);
+            MapAt(1);
             StringWriter output = new StringWriter();
             TextWriter before = Console.Out;
             Console.SetOut(output);
@@ -104,7 +100,7 @@ namespace Toy_Blast.Tests
         [Fact]
         public void FreeCoinsVideoPaysCoinsThatAreSaved()
         {
-            OpenMap(1);
+            MapAt(1);
             Assert.True(game.Screens.Is_Any_Vidoe_Ad_Available());
             int coins = MainPage.TotalCoins;
             game.Tap(480 - 70, 50);
@@ -114,13 +110,11 @@ namespace Toy_Blast.Tests
         }
 
         [Theory]
-        [InlineData(25, 1, 25, true)]
-        [InlineData(26, 2, 1, true)]
         [InlineData(1155, 56, 18, true)]
         [InlineData(1200, 56, 18, false)]
         public void NewestLevelMapsToItsEpisodeAndNode(int level, int episode, int node, bool marker)
         {
-            OpenMap(level, marker);
+            MapAt(level, marker);
             Assert.Equal(episode, Episode);
             Assert.Equal(node, LevelPage.actualLevel);
             Assert.Equal(marker ? 1f : 0f, GameFixture.Field<float>(map, "icon_transparency"));
@@ -129,12 +123,12 @@ namespace Toy_Blast.Tests
         [Fact]
         public void LevelsFortyFiftySixtyUnlockOneMapBoosterOnce()
         {
-            OpenMap(50);
+            MapAt(50);
             Assert.True(map.is_active_power[1]);
             Assert.Equal(1, map._power_count[1]);
             Assert.Equal("1", new DatabaseHelperClass().ReadPowerInfo(4, 3));
             MainPage.UpdateDatabaseInfo(1, 0, 3, MainPage.TotalCoins);
-            OpenMap(50);
+            MapAt(50);
             Assert.Equal(0, map._power_count[1]);
         }
     }

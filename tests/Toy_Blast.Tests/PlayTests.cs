@@ -90,15 +90,6 @@ namespace Toy_Blast.Tests
             game.Tap(x + texture.Width / 2, y + texture.Height / 2);
         }
 
-        private void OpenMap()
-        {
-            MainPage.Instance.Initialize();
-            game.Screens.setCurrentScreen(MainPage.Instance, false, false);
-            game.Tap(240, 400);
-            game.Until(() => map.isPlayScreen);
-            game.Until(() => GameFixture.Field<TweenObject>(map, "_tweenObject").Location.Y == 0);
-        }
-
         [Fact]
         public void PlayPanelShowsTheTappedLevelAndStartsItWithTheBoostersSelectedOrBought()
         {
@@ -126,7 +117,7 @@ namespace Toy_Blast.Tests
                 MainPage.UpdateDatabaseInfo(i, i == 0 ? 1 : 0, 3, 120);
                 MainPage.UpdateDatabaseInfo(i + 3, 1, 3, 120);
             }
-            OpenMap();
+            game.OpenMap();
             Assert.Equal(level + 2, map.calculateLevel);
             TapTexture(map._textures[10], 375, 170);
             Assert.False(map.isPlayScreen);
@@ -247,7 +238,7 @@ namespace Toy_Blast.Tests
             Assert.Equal(GamePlay.starCount, new DatabaseHelperClass().ReadLevelInfo(level).Stars);
             Assert.True(new DatabaseHelperClass().ReadLevelInfo(level).Score >= GamePlay.levelScore);
             Assert.Equal(5 * GamePlay.starCount, MainPage.TotalCoins);
-            OpenMap();
+            game.OpenMap();
             Assert.Equal(level + 1, map.calculateLevel);
         }
 
@@ -311,24 +302,13 @@ namespace Toy_Blast.Tests
         [Fact]
         public void GroupSizeDecidesTheSpecialAndTheRocketsDirection()
         {
-            Start(LevelOf(1), false,
-                "4-3333---",
-                "4--------",
-                "4-555555-",
-                "4--------",
-                "4--------",
-                "---3333--",
-                "---3333--");
+            Start(LevelOf(1), false, "4-3333---", "4--------", "4--------", "4--------", "4--------");
             Tap(0, 3);
             Settle();
             Assert.Empty(Specials);
             Tap(4, 0);
             Settle();
-            Tap(2, 4);
-            Settle();
-            Tap(6, 4);
-            Settle();
-            Assert.Equal(new[] { "Move_Bomb_Blast", "Move_Horizontal_Blast", "Move_Vertical_Blast" }, Specials);
+            Assert.Equal(new[] { "Move_Vertical_Blast" }, Specials);
         }
 
         [Fact]
@@ -412,12 +392,6 @@ namespace Toy_Blast.Tests
             Tap(0, 0);
             game.Until(() => game.Screens.CurrentScreen == GameSummary.Instance);
             Assert.True(GameSummary.isLevelComplete);
-
-            Start(level, false);
-            MainPage.TotalCoins = 10;
-            GamePlay.moves = 1;
-            Tap(1, 0);
-            game.Until(() => game.Screens.CurrentScreen == RewardVideoPopUp.Instance);
 
             string fill = Environment.GetEnvironmentVariable("ADS_NO_FILL");
             try

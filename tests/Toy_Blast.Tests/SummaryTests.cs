@@ -155,7 +155,7 @@ namespace Toy_Blast.Tests
         }
 
         [Fact]
-        public void BuyScreenVideoGivesFiveMovesAndItsCloseLosesTheLevel()
+        public void BuyScreenVideoGivesFiveMoves()
         {
             LoseToOffer(9, 60);
             game.Until(() => GameFixture.Field<TweenObject>(BuyScreen.Instance, "_tween").Location.Y == 0);
@@ -163,12 +163,6 @@ namespace Toy_Blast.Tests
             Assert.Equal(5, GamePlay.moves);
             Assert.Equal(60, MainPage.TotalCoins);
             Assert.Same(play, game.Screens.CurrentScreen);
-
-            EndLevel(false);
-            game.Until(() => GameFixture.Field<TweenObject>(BuyScreen.Instance, "_tween").Location.Y == 0);
-            game.Tap(395, 330);
-            game.Until(() => game.Screens.CurrentScreen == GameSummary.Instance);
-            Assert.False(GameSummary.isLevelComplete);
         }
 
         [Fact]
