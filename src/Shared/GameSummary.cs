@@ -281,9 +281,9 @@ namespace Shared
                 isServerAddAvailable = false;
 
 
-                _stars[0].SetPosition(144 + x_extra_gap_orientation, 296 + y_extra_gap_orientation);
+                _stars[0].SetPosition(129 + x_extra_gap_orientation, 296 + y_extra_gap_orientation);
                 _stars[1].SetPosition(238 + x_extra_gap_orientation, 253 + y_extra_gap_orientation);
-                _stars[2].SetPosition(332 + x_extra_gap_orientation, 296 + y_extra_gap_orientation);
+                _stars[2].SetPosition(347 + x_extra_gap_orientation, 296 + y_extra_gap_orientation);
             }
             else
             {
@@ -300,9 +300,17 @@ namespace Shared
 
             }
             // Snaps the panel into place on an orientation change. A slide in progress is dropped
-            // rather than finished at stale positions.
+            // rather than finished at stale positions: the slide out after Home, Next or Retry
+            // snaps to its end, 600, so that the chosen action still runs.
             screenManager.tweenManager.killTarget(_tweenObject);
-            _tweenObject.Location = Vector2(0 , 0);
+            if (IsHomeNextClicked && !IsButtonClicked)
+            {
+                _tweenObject.Location = Vector2(600, 0);
+            }
+            else
+            {
+                _tweenObject.Location = Vector2(0 , 0);
+            }
             base.UpdateConfiguration();
         }
 

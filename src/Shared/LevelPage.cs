@@ -1274,6 +1274,11 @@ namespace Shared
         /// </summary>
         private void Load_BackGround(string path)
 		{
+			// The previous episode's texture is released first, or each change would leak one.
+			if (_backGround != null)
+			{
+				_backGround.Dispose();
+			}
 			using (Stream stream = Activity1._instance.Assets.Open(path)){
 				_backGround = Texture2D.FromStream(screenManager.GraphicsDevice, stream);
 			}

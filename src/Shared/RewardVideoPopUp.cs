@@ -96,10 +96,10 @@ namespace Shared
 				this.gesture = TouchPanel.ReadGesture();
 				if (this.gesture.GestureType == GestureType.Tap)
 				{
-					// The hit box size follows the current frame's width at the 0.7 draw scale, so
+					// The hit box size follows the current frame's size at the 0.7 draw scale, so
 					// it changes as the animation plays.
 					int num = (int)((float)GamePlay._sprites["videonex" + this.video_frame]._source.Width * 0.7f);
-					int num2 = (int)((float)GamePlay._sprites["videonex" + this.video_frame]._source.Width * 0.7f);
+					int num2 = (int)((float)GamePlay._sprites["videonex" + this.video_frame]._source.Height * 0.7f);
 					// Fixed at y 480 and ignores the slide offset, so it lines up only once the
 					// pop-up has come to rest.
 					if (base.screenManager.checkPoints(new Rectangle((GameScreen.Device_Width - num) / 2, 480, num, num2)))

@@ -393,8 +393,8 @@ namespace Toy_Blast
             }
             // startup tween
             else {
-                // Tween.set applies the 0.2 scale at once, without a duration.
-                Tween.@set(_tweenObject, (int)Anim.SCALE).target(0.2f, 0.2f);
+                // Tween.set applies the 0.2 scale at once, without a duration, once started.
+                Tween.@set(_tweenObject, (int)Anim.SCALE).target(0.2f, 0.2f).start(screenManager.tweenManager);
                 Tween.to(_tweenObject, (int)Anim.POSITION_XY, 0.5f)
                 .target(pos.X, pos.Y)
                 .ease(TweenEquations.easeInBack).Delay(delay).start(screenManager.tweenManager);
@@ -419,7 +419,7 @@ namespace Toy_Blast
                     }
                 }
             }
-            spriteBatch.Draw(gameBackground, Rectangle(0, upperGap, leftGap, imageHeight * cols), Rectangle(gameBackgroundSource.X, gameBackgroundSource.Y+ upperGap, leftGap, imageHeight * cols), Color.White);
+            spriteBatch.Draw(gameBackground, Rectangle(0, upperGap, leftGap, imageHeight * rows), Rectangle(gameBackgroundSource.X, gameBackgroundSource.Y+ upperGap, leftGap, imageHeight * rows), Color.White);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace TweenEngine
         readonly float[] from = new float[4], end = new float[4], values = new float[4];
         float elapsed;
         int count;
-        bool relative, begun, killed, isSet;
+        bool relative, begun, killed;
         TweenEquation equation = TweenEquations.easeNone;
 
         Tween(object target, int tweenType, float seconds)
@@ -58,12 +58,10 @@ namespace TweenEngine
             return new Tween(target, type, seconds);
         }
 
-        // A set tween has no duration: its target values are written as soon as they are given.
+        // A set tween has no duration: its target values are written on the manager's next update.
         public static Tween set(object target, int type)
         {
-            Tween tween = new Tween(target, type, 0);
-            tween.isSet = true;
-            return tween;
+            return new Tween(target, type, 0);
         }
 
         public Tween target(float value)
@@ -85,10 +83,6 @@ namespace TweenEngine
         {
             relative = isRelative;
             targetValues.CopyTo(end, 0);
-            if (isSet)
-            {
-                ((TweenAccessor)obj).setValues(type, end);
-            }
             return this;
         }
 

@@ -59,8 +59,10 @@ namespace Toy_Blast.Tests
             MapAt(1);
             game.Tap(240 - 190, 750);
             Assert.Equal(1, Episode);
+            Microsoft.Xna.Framework.Graphics.Texture2D firstBackground = GameFixture.Field<Microsoft.Xna.Framework.Graphics.Texture2D>(map, "_backGround");
             game.Tap(240 + 190, 750);
             Assert.Equal(2, Episode);
+            Assert.True(firstBackground.IsDisposed);
             Assert.Equal(0f, GameFixture.Field<float>(map, "icon_transparency"));
             game.Tap(240 - 190, 750);
             Assert.Equal(1, Episode);

@@ -195,6 +195,8 @@ namespace Toy_Blast.Tests
             game.Tap(395, 335);
             game.Until(() => GameFixture.Field<TweenObject>(GameSummary.Instance, "_tweenObject").Location.X == 0);
             game.Tap(162, 587);
+            game.Until(() => GameFixture.Field<TweenObject>(GameSummary.Instance, "_tweenObject").Location.X != 0);
+            GameSummary.Instance.UpdateConfiguration(); // what a turn of the device runs mid-slide
             game.Until(() => game.Screens.CurrentScreen == MainPage.Instance);
         }
 
