@@ -392,7 +392,7 @@ namespace Shared
                 for (int a = 0; a < _coins.Count; a++)
                 {
                     spriteBatch.Draw(_coins[a]._image, _coins[a].getPosition(),
-                        null, _coins[a].getColor(), 0, new Vector2((int)_coins[a]._image.Width / 2, _coins[a]._image.Height / 2), _coins[a].getScale(), SpriteEffects.None, 0);
+                        null, _coins[a].getColor(), 0, new Vector2(_coins[a]._image.Width / 2, _coins[a]._image.Height / 2), _coins[a].getScale(), SpriteEffects.None, 0);
                 }
             }
 

@@ -95,29 +95,29 @@ namespace Shared
 		{
 			this.spriteBatch.Draw(base.screenManager.blank, new Rectangle(0, 0, GameScreen.Device_Width, GameScreen.Device_Height), Color.Black * 0.8f);
 			// Lifts the whole panel 90 px above the screen centre.
-			int a = 90;
-			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[20], new Vector2((float)((GameScreen.Device_Width - GamePlay.Instance.SpriteArray[20].Width) / 2), (float)((GameScreen.Device_Height - GamePlay.Instance.SpriteArray[20].Height) / 2) - a) + this._tween.Location, Color.White);
+			int panelLift = 90;
+			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[20], new Vector2((GameScreen.Device_Width - GamePlay.Instance.SpriteArray[20].Width) / 2, (GameScreen.Device_Height - GamePlay.Instance.SpriteArray[20].Height) / 2 - panelLift) + this._tween.Location, Color.White);
 			// Centred in a 277 px column that begins 118 px into the panel; the text width is
 			// measured at the same 0.5 scale it is drawn with.
-			this.spriteBatch.DrawString(GameScreen.gameFont, "Enjoying Pet Blast?", new Vector2((float)((GameScreen.Device_Width - GamePlay.Instance.SpriteArray[20].Width) / 2) + (118f + (277f - 0.5f * GameScreen.gameFont.MeasureString("Enjoying Pet Blast?").X) / 2f), (float)((GameScreen.Device_Height - GamePlay.Instance.SpriteArray[20].Height) / 2 + 85 - a)) + this._tween.Location, Color.White, 0f, new Vector2(0f, 0f), 0.5f, SpriteEffects.None, 0f);
+			this.spriteBatch.DrawString(GameScreen.gameFont, "Enjoying Pet Blast?", new Vector2((GameScreen.Device_Width - GamePlay.Instance.SpriteArray[20].Width) / 2 + (118f + (277f - 0.5f * GameScreen.gameFont.MeasureString("Enjoying Pet Blast?").X) / 2f), (GameScreen.Device_Height - GamePlay.Instance.SpriteArray[20].Height) / 2 + 85 - panelLift) + this._tween.Location, Color.White, 0f, new Vector2(0f, 0f), 0.5f, SpriteEffects.None, 0f);
 			// '#' splits the message into lines, drawn 21 px apart at 0.35 scale.
-			string[] array = FeedbackHelper.Default.Message.Split(new char[]
+			string[] messageLines = FeedbackHelper.Default.Message.Split(new char[]
 			{
 				'#'
 			});
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < messageLines.Length; i++)
 			{
-				this.spriteBatch.DrawString(GameScreen.gameFont, array[i], new Vector2((float)((GameScreen.Device_Width - GamePlay.Instance.SpriteArray[20].Width) / 2) + (118f + (300f - 0.35f * GameScreen.gameFont.MeasureString(array[i]).X) / 2f), (float)(410 + i * 21 - a)) + this._tween.Location, Color.White, 0f, new Vector2(0f, 0f), 0.35f, SpriteEffects.None, 0f);
+				this.spriteBatch.DrawString(GameScreen.gameFont, messageLines[i], new Vector2((GameScreen.Device_Width - GamePlay.Instance.SpriteArray[20].Width) / 2 + (118f + (300f - 0.35f * GameScreen.gameFont.MeasureString(messageLines[i]).X) / 2f), 410 + i * 21 - panelLift) + this._tween.Location, Color.White, 0f, new Vector2(0f, 0f), 0.35f, SpriteEffects.None, 0f);
 			}
-			string[] array2 = new string[]
+			string[] buttonLabels = new string[]
 			{
 				"may be later",
 				"rate now"
 			};
-			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[16], new Rectangle((GameScreen.Device_Width - 160) / 2, 540 + (int)this._tween.Location.Y - a, 160, 60), Color.White);
-			this.spriteBatch.DrawString(GameScreen.gameFont, array2[1], new Vector2(((float)GameScreen.Device_Width - 0.55f * GameScreen.gameFont.MeasureString(array2[1]).X) / 2f, (float)(548 - a)) + this._tween.Location, Color.Black, 0f, new Vector2(0f, 0f), 0.55f, SpriteEffects.None, 0f);
-			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[17], new Rectangle((GameScreen.Device_Width - 160) / 2, 615 + (int)this._tween.Location.Y - a, 160, 60), Color.White);
-			this.spriteBatch.DrawString(GameScreen.gameFont, array2[0], new Vector2(((float)GameScreen.Device_Width - 0.5f * GameScreen.gameFont.MeasureString(array2[0]).X) / 2f, (float)(625 - a)) + this._tween.Location, Color.Black, 0f, new Vector2(0f, 0f), 0.5f, SpriteEffects.None, 0f);
+			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[16], new Rectangle((GameScreen.Device_Width - 160) / 2, 540 + (int)this._tween.Location.Y - panelLift, 160, 60), Color.White);
+			this.spriteBatch.DrawString(GameScreen.gameFont, buttonLabels[1], new Vector2((GameScreen.Device_Width - 0.55f * GameScreen.gameFont.MeasureString(buttonLabels[1]).X) / 2f, 548 - panelLift) + this._tween.Location, Color.Black, 0f, new Vector2(0f, 0f), 0.55f, SpriteEffects.None, 0f);
+			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[17], new Rectangle((GameScreen.Device_Width - 160) / 2, 615 + (int)this._tween.Location.Y - panelLift, 160, 60), Color.White);
+			this.spriteBatch.DrawString(GameScreen.gameFont, buttonLabels[0], new Vector2((GameScreen.Device_Width - 0.5f * GameScreen.gameFont.MeasureString(buttonLabels[0]).X) / 2f, 625 - panelLift) + this._tween.Location, Color.Black, 0f, new Vector2(0f, 0f), 0.5f, SpriteEffects.None, 0f);
 			base.Draw(gameTime);
 		}
 	}

@@ -64,8 +64,8 @@ namespace Shared
 		public override void Draw(GameTime gameTime)
 		{
 			this.spriteBatch.Draw(base.screenManager.blank, new Rectangle(0, 0, GameScreen.Device_Width, GameScreen.Device_Height), Color.Black * 0.7f);
-			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[34], new Vector2((float)(GameScreen.Device_Width / 2), (float)(GameScreen.Device_Height / 2)) + this._tween.Location, null, Color.White, 0f, new Vector2((float)(GamePlay.Instance.SpriteArray[34].Width / 2), (float)(GamePlay.Instance.SpriteArray[34].Height / 2)), 1f, SpriteEffects.None, 0f);
-			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[22], new Vector2((float)(GameScreen.Device_Width / 2), 530f + this._tween.Location.Y), new Microsoft.Xna.Framework.Rectangle?(GamePlay._sprites["videonex" + this.video_frame]._source), Color.White, GamePlay._sprites["videonex" + this.video_frame].angle, GamePlay._sprites["videonex" + this.video_frame].center, 0.7f, SpriteEffects.None, 0f);
+			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[34], new Vector2(GameScreen.Device_Width / 2, GameScreen.Device_Height / 2) + this._tween.Location, null, Color.White, 0f, new Vector2(GamePlay.Instance.SpriteArray[34].Width / 2, GamePlay.Instance.SpriteArray[34].Height / 2), 1f, SpriteEffects.None, 0f);
+			this.spriteBatch.Draw(GamePlay.Instance.SpriteArray[22], new Vector2(GameScreen.Device_Width / 2, 530f + this._tween.Location.Y), GamePlay._sprites["videonex" + this.video_frame]._source, Color.White, GamePlay._sprites["videonex" + this.video_frame].angle, GamePlay._sprites["videonex" + this.video_frame].center, 0.7f, SpriteEffects.None, 0f);
 			// Close icon follows only the vertical slide offset; its hit box in Update uses the
 			// same 370, 310 at rest.
 			this.spriteBatch.Draw(LevelPage.Instance._textures[10], new Vector2(370f, 310f + this._tween.Location.Y), Color.White);
@@ -98,13 +98,13 @@ namespace Shared
 				{
 					// The hit box size follows the current frame's size at the 0.7 draw scale, so
 					// it changes as the animation plays.
-					int num = (int)((float)GamePlay._sprites["videonex" + this.video_frame]._source.Width * 0.7f);
-					int num2 = (int)((float)GamePlay._sprites["videonex" + this.video_frame]._source.Height * 0.7f);
+					int hitWidth = (int)(GamePlay._sprites["videonex" + this.video_frame]._source.Width * 0.7f);
+					int hitHeight = (int)(GamePlay._sprites["videonex" + this.video_frame]._source.Height * 0.7f);
 					// Fixed at y 480 and ignores the slide offset, so it lines up only once the
 					// pop-up has come to rest.
-					if (base.screenManager.checkPoints(new Rectangle((GameScreen.Device_Width - num) / 2, 480, num, num2)))
+					if (base.screenManager.checkPoints(new Rectangle((GameScreen.Device_Width - hitWidth) / 2, 480, hitWidth, hitHeight)))
 					{
-						((Activity)base.screenManager._activiy).RunOnUiThread(new Action(base.screenManager.ShowRewardedVideo));
+						base.screenManager._activiy.RunOnUiThread(base.screenManager.ShowRewardedVideo);
 						break;
 					}
 					if (base.screenManager.checkPoints(new Rectangle(370, 310, LevelPage.Instance._textures[10].Width, LevelPage.Instance._textures[10].Height)))

@@ -131,7 +131,7 @@ namespace Toy_Blast
                     }
                     else if (screenManager.Is_Any_Vidoe_Ad_Available() && screenManager.checkPoints(new Vector2((Device_Width - GamePlay.Instance.SpriteArray[16].Width) / 2, (Device_Height - GamePlay.Instance.SpriteArray[16].Height) / 2 + 260 - GamePlay.Instance.SpriteArray[16].Height / 2), GamePlay.Instance.SpriteArray[16].Width, GamePlay.Instance.SpriteArray[16].Height))
                     {
-                        ((Android.App.Activity)screenManager._activiy).RunOnUiThread(screenManager.ShowRewardedVideo);
+                        screenManager._activiy.RunOnUiThread(screenManager.ShowRewardedVideo);
                     }
                 }
             }

@@ -343,14 +343,14 @@ namespace Toy_Blast
                 Timeline _Timelines_object = Timeline.createParallel()
                 .beginParallel()
                 .beginSequence()
-                .push(Tween.to(_tweenObject, (int)Anim.SCALE, 0.5f)
+                .push(Tween.to(_tweenObject, Anim.SCALE, 0.5f)
                 .target(_tweenObject.getScaleX() + 0.5f, _tweenObject.getScaleY() + 0.5f)
                 .ease(TweenEquations.easeNone))
-                .push(Tween.to(_tweenObject, (int)Anim.SCALE, 0.5f)
+                .push(Tween.to(_tweenObject, Anim.SCALE, 0.5f)
                 .target(_tweenObject._final_scale, _tweenObject._final_scale)
                 .ease(TweenEquations.easeNone))
                 .end()
-                .push(Tween.to(_tweenObject, (int)Anim.POSITION_XY, 1.0f)
+                .push(Tween.to(_tweenObject, Anim.POSITION_XY, 1.0f)
                 .target(pos.X, pos.Y)
                 .ease(TweenEquations.easeInBack))
                 .end();
@@ -359,13 +359,13 @@ namespace Toy_Blast
             } 
             // tween move without col on row
             else if (type == 3) {
-                Tween.to(_tweenObject, (int)Anim.POSITION_XY, 0.1f)
+                Tween.to(_tweenObject, Anim.POSITION_XY, 0.1f)
                 .target(pos.X, pos.Y)
                 .ease(TweenEquations.easeInBack).start(screenManager.tweenManager);
             }
             // tween move all
             else if (type == 2) {
-                Tween.to(_tweenObject, (int)Anim.POSITION_XY, (0.5f))
+                Tween.to(_tweenObject, Anim.POSITION_XY, 0.5f)
                 .target(pos.X, pos.Y)
                 .ease(TweenEquations.easeInBack).Delay(delay).start(screenManager.tweenManager);
             }
@@ -373,17 +373,17 @@ namespace Toy_Blast
                 Timeline _Timelines_object = Timeline.createParallel()
                 .beginParallel()
                 .beginSequence()
-                .push(Tween.to(_tweenObject, (int)Anim.SCALE, 0.75f)
+                .push(Tween.to(_tweenObject, Anim.SCALE, 0.75f)
                 .target(_tweenObject.getScaleX() + 0.5f, _tweenObject.getScaleY() + 0.5f)
                 .ease(TweenEquations.easeNone))
-                .push(Tween.to(_tweenObject, (int)Anim.SCALE, 0.75f)
+                .push(Tween.to(_tweenObject, Anim.SCALE, 0.75f)
                 .target(_tweenObject._final_scale, _tweenObject._final_scale)
                 .ease(TweenEquations.easeNone))
                 .end()
-                .push(Tween.to(_tweenObject, (int)Anim.ANGLE, 1.5f)
-                .target((MathHelper.ToRadians(4 * 180)))
+                .push(Tween.to(_tweenObject, Anim.ANGLE, 1.5f)
+                .target(MathHelper.ToRadians(4 * 180))
                 .ease(TweenEquations.easeNone))
-                .push(Tween.to(_tweenObject, (int)Anim.POSITION_XY, 1.5f)
+                .push(Tween.to(_tweenObject, Anim.POSITION_XY, 1.5f)
                 .target(pos.X, pos.Y)
                 .ease(TweenEquations.easeInBack))
                 .end();
@@ -394,8 +394,8 @@ namespace Toy_Blast
             // startup tween
             else {
                 // Tween.set applies the 0.2 scale at once, without a duration, once started.
-                Tween.@set(_tweenObject, (int)Anim.SCALE).target(0.2f, 0.2f).start(screenManager.tweenManager);
-                Tween.to(_tweenObject, (int)Anim.POSITION_XY, 0.5f)
+                Tween.@set(_tweenObject, Anim.SCALE).target(0.2f, 0.2f).start(screenManager.tweenManager);
+                Tween.to(_tweenObject, Anim.POSITION_XY, 0.5f)
                 .target(pos.X, pos.Y)
                 .ease(TweenEquations.easeInBack).Delay(delay).start(screenManager.tweenManager);
             }
