@@ -44,11 +44,11 @@ namespace Toy_Blast
                 // Timer pieces always come from texture 13 at a fixed 0.52 scale, whatever the
                 // mapping data says for that piece.
                 spriteBatch.Draw(LevelPage.Instance._textures[textureIndex], Vector2(leftGap + j * imageWidth + imageWidth / 2, upperGap + i * imageHeight + imageHeight / 2), _sprites[imageName]._source, Color.White, _sprites[imageName].angle, _sprites[imageName].center, 0.52f * scale_for_orientation, SpriteEffects.None, 0);
-                string temp=(_bombMovesMatrix[i, j]).ToString();
+                string movesText=(_bombMovesMatrix[i, j]).ToString();
                 // The last character of the piece string is read as a digit and used as a 1-based
                 // index into the timer colours, so "…3" picks entry 2. If that character is not a
                 // digit, Convert throws.
-                int length = Convert.ToInt32(_matrix[i, j][_matrix[i, j].Length-1].ToString());
+                int colorNumber = Convert.ToInt32(_matrix[i, j][_matrix[i, j].Length-1].ToString());
                 // At five moves or fewer the count is drawn with the extra scal_bomb_effect
                 // factor, and the isBomb_available flag is raised. Above five it uses the plain
                 // 0.45 text scale.
@@ -57,11 +57,11 @@ namespace Toy_Blast
                     // This centres the scaled text in the cell: offset = (cell size − text size ×
                     // scale) / 2, then the text is pushed 12 × scale_for_orientation down. For a
                     // 100 px cell and 40 px of scaled text, the offset is 30 px.
-                    spriteBatch.DrawString(Bitmap_Font, temp, Vector2(leftGap + j * imageWidth + (imageWidth - 0.45f * scale_for_orientation * scal_bomb_effect * Bitmap_Font.MeasureString(temp).Width) / 2, 
-                    upperGap + i * imageHeight + (imageHeight - 0.45f * scale_for_orientation * scal_bomb_effect * Bitmap_Font.MeasureString(temp).Height) / 2 + 12 * scale_for_orientation),_timer_bomb_moves_color_actual[length-1], 0, new Vector2(0, 0), 0.45f * scale_for_orientation* scal_bomb_effect, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(Bitmap_Font, movesText, Vector2(leftGap + j * imageWidth + (imageWidth - 0.45f * scale_for_orientation * scal_bomb_effect * Bitmap_Font.MeasureString(movesText).Width) / 2, 
+                    upperGap + i * imageHeight + (imageHeight - 0.45f * scale_for_orientation * scal_bomb_effect * Bitmap_Font.MeasureString(movesText).Height) / 2 + 12 * scale_for_orientation),_timer_bomb_moves_color_actual[colorNumber-1], 0, new Vector2(0, 0), 0.45f * scale_for_orientation* scal_bomb_effect, SpriteEffects.None, 0);
                 } else {
-                    spriteBatch.DrawString(Bitmap_Font, temp, Vector2(leftGap + j * imageWidth + (imageWidth - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(temp).Width) / 2, 
-                    upperGap + i * imageHeight + (imageHeight - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(temp).Height) / 2 + 12 * scale_for_orientation), _timer_bomb_moves_color_actual[length-1], 0, new Vector2(0, 0), 0.45f * scale_for_orientation, SpriteEffects.None, 0);
+                    spriteBatch.DrawString(Bitmap_Font, movesText, Vector2(leftGap + j * imageWidth + (imageWidth - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(movesText).Width) / 2, 
+                    upperGap + i * imageHeight + (imageHeight - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(movesText).Height) / 2 + 12 * scale_for_orientation), _timer_bomb_moves_color_actual[colorNumber-1], 0, new Vector2(0, 0), 0.45f * scale_for_orientation, SpriteEffects.None, 0);
                 }
             }
             else if (_matrix[i, j].Contains("Crystal"))
@@ -117,14 +117,14 @@ namespace Toy_Blast
 				imageName = "Timer_" + _image_mapping_data[matrixIndex].image_name;
 				textureIndex = 13;
 				spriteBatch.Draw(LevelPage.Instance._textures[textureIndex], _position, _sprites[imageName]._source, Color.White, _sprites[imageName].angle, _sprites[imageName].center, 0.52f * scale_for_orientation, SpriteEffects.None, 0);
-				string temp = (bomb_count).ToString();
+				string movesText = (bomb_count).ToString();
 				// Same rule as on the board: the trailing digit of the piece string is a 1-based
 				// index into the timer colours.
-				int length = Convert.ToInt32(matrixIndex[matrixIndex.Length - 1].ToString());
+				int colorNumber = Convert.ToInt32(matrixIndex[matrixIndex.Length - 1].ToString());
 				// The _position passed in is the cell centre, so half a cell is subtracted to get
 				// back to the top-left. The text also gets an extra 2 px to the left and a 10 ×
 				// scale (not 12) downward nudge.
-				spriteBatch.DrawString(Bitmap_Font, temp, _position +Vector2((imageWidth - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(temp).Width) / 2-2-(imageWidth/2), (imageHeight - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(temp).Height) / 2 + 10 * scale_for_orientation- (imageHeight/2)), _timer_bomb_moves_color_actual[length - 1], 0, new Vector2(0, 0), 0.45f * scale_for_orientation, SpriteEffects.None, 0);
+				spriteBatch.DrawString(Bitmap_Font, movesText, _position +Vector2((imageWidth - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(movesText).Width) / 2-2-(imageWidth/2), (imageHeight - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(movesText).Height) / 2 + 10 * scale_for_orientation- (imageHeight/2)), _timer_bomb_moves_color_actual[colorNumber - 1], 0, new Vector2(0, 0), 0.45f * scale_for_orientation, SpriteEffects.None, 0);
 
 			}
 			else if (matrixIndex.Contains("Crystal"))
@@ -177,12 +177,12 @@ namespace Toy_Blast
             // passes.
             for (i = 0; i < rows; i++)
             {
-                Boolean flag = false;
+                Boolean gapHandled = false;
                 
                 //removing space
                 for (int j = 0; j < cols; j++)
                 {
-                    flag = false;
+                    gapHandled = false;
                     // Scans each column from the bottom and handles only the lowest unhandled
                     // blank, then moves to the next column.
                     for (int k = rows - 1; k >= 0; k--)
@@ -226,12 +226,12 @@ namespace Toy_Blast
                                 }
 
                             }
-                            flag = true;
+                            gapHandled = true;
                             break;
 
                         }
 
-                        if (flag)
+                        if (gapHandled)
                             break;
                     }
                 }
@@ -658,7 +658,7 @@ namespace Toy_Blast
         {
             AudioManager.PlaySound("TNT" + MainPage.ran.Next(0, 3));
             _xml_animations.Add(new Xml_Animation(row, col, "cross", true, false));
-            List<Block> list = new List<Block>();
+            List<Block> blastedBlocks = new List<Block>();
             
             for (int i = row - 1; i <= row + 1; i++)
             {
@@ -678,18 +678,18 @@ namespace Toy_Blast
                             _matrix[row, col] = "Blank";
                         }
                             else if (!NotInMatchedBlocks(i, j))
-                                list.Add(new Block(i, j, "Bomb_Blast"));
+                                blastedBlocks.Add(new Block(i, j, "Bomb_Blast"));
 
                         
                     }
                 }
             }
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < blastedBlocks.Count; i++)
             {
-                if (list[i].attaching_object == "Bomb_Blast")
+                if (blastedBlocks[i].attaching_object == "Bomb_Blast")
                 {
-                    list[i].DeleteBlockFromList(list[i].Row, list[i].Col,false);
-                    list.RemoveAt(i);
+                    blastedBlocks[i].DeleteBlockFromList(blastedBlocks[i].Row, blastedBlocks[i].Col,false);
+                    blastedBlocks.RemoveAt(i);
                     i--;
                 }
             }

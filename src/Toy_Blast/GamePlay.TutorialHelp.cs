@@ -27,10 +27,10 @@ namespace Toy_Blast
             help_box_scale = 1.0f;
             var index = 0;
 
-            // Both start at -1. The step that looks for a rocket compares x1 against -1 after the
-            // first call to decide whether to try the vertical rocket.
-            var x1 = -1;
-            var y1 = -1;
+            // Both start at -1. The step that looks for a rocket compares help_row against -1
+            // after the first call to decide whether to try the vertical rocket.
+            var help_row = -1;
+            var help_col = -1;
             var text_scale = 0.40f;
             switch (helpTextNumber)
             {
@@ -98,19 +98,19 @@ namespace Toy_Blast
                 case 4:
 
                     spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black*0.5f);
-                    Draw_Help_element("Move_Horizontal_Blast", out x1, out y1);
+                    Draw_Help_element("Move_Horizontal_Blast", out help_row, out help_col);
 
-                    // This is the fallback when no horizontal rocket result comes back in x1. The
-                    // same position is then taken from a vertical rocket instead.
-                    if (x1 == -1)
+                    // This is the fallback when no horizontal rocket result comes back in
+                    // help_row. The same position is then taken from a vertical rocket instead.
+                    if (help_row == -1)
                     {
-                        Draw_Help_element("Move_Vertical_Blast", out x1, out y1);
+                        Draw_Help_element("Move_Vertical_Blast", out help_row, out help_col);
                     }
 
-                    // x1 is the row and y1 the column, so the column drives the screen X and the
-                    // row drives the screen Y. For example, with leftGap 20, imageWidth 60 and y1
-                    // = 2, X = 20 + 120 + 30 = 170, the centre of that cell.
-                    eyePostion = new Vector2(leftGap + y1 * imageWidth + imageWidth / 2, upperGap + x1 * imageHeight + imageHeight / 2);
+                    // The column drives the screen X and the row drives the screen Y. For example,
+                    // with leftGap 20, imageWidth 60 and help_col = 2, X = 20 + 120 + 30 = 170, the
+                    // centre of that cell.
+                    eyePostion = new Vector2(leftGap + help_col * imageWidth + imageWidth / 2, upperGap + help_row * imageHeight + imageHeight / 2);
                     eyeScale = new Vector2(2.7f, 2.6f);
                     spriteBatch.Draw(SpriteArray[3], eyePostion, null, Color.White, 0, new Vector2(SpriteArray[3].Width / 2, SpriteArray[3].Height / 2), eyeScale,
                         SpriteEffects.None, 0f);
@@ -122,7 +122,7 @@ namespace Toy_Blast
                     yHelp = 140;
                     help_box_scale = 1f;
 
-                    DrawHand(x1, y1);
+                    DrawHand(help_row, help_col);
                     // This runs after the hand is drawn, so anything it draws appears above the
                     // pointing hand.
                     DrawRocketChangeDirectionHelp();
@@ -157,10 +157,10 @@ namespace Toy_Blast
                 case 6:
                     spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black*0.5f);
                     // Unlike the rocket step, this step has no fallback: the highlight and hand
-                    // use whatever position this single call returns in x1 and y1.
-                    Draw_Help_element("Move_Bomb_Blast", out x1, out y1);
+                    // use whatever position this single call returns in help_row and help_col.
+                    Draw_Help_element("Move_Bomb_Blast", out help_row, out help_col);
 
-                    eyePostion = new Vector2(leftGap + y1 * imageWidth + imageWidth / 2, upperGap + x1 * imageHeight + imageHeight / 2);
+                    eyePostion = new Vector2(leftGap + help_col * imageWidth + imageWidth / 2, upperGap + help_row * imageHeight + imageHeight / 2);
                     eyeScale = new Vector2(2.7f, 2.6f);
                     spriteBatch.Draw(SpriteArray[3], eyePostion, null, Color.White, 0, new Vector2(SpriteArray[3].Width / 2, SpriteArray[3].Height / 2), eyeScale,
                         SpriteEffects.None, 0f);
@@ -172,7 +172,7 @@ namespace Toy_Blast
                     help_box_scale = 1f;
                     // A smaller text scale lets the longer three-line hint fit inside the box.
                     text_scale = 0.35f;
-                    DrawHand(x1, y1);
+                    DrawHand(help_row, help_col);
 
                     break;
 
@@ -204,8 +204,8 @@ namespace Toy_Blast
 
                 case 8:
                     spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black*0.5f);
-                    Draw_Help_element("Move_Color_Blast_2", out x1, out y1);
-                    eyePostion = new Vector2(leftGap + y1 * imageWidth + imageWidth / 2, upperGap + x1 * imageHeight + imageHeight / 2);
+                    Draw_Help_element("Move_Color_Blast_2", out help_row, out help_col);
+                    eyePostion = new Vector2(leftGap + help_col * imageWidth + imageWidth / 2, upperGap + help_row * imageHeight + imageHeight / 2);
                     eyeScale = new Vector2(2.7f, 2.6f);
                     spriteBatch.Draw(SpriteArray[3], eyePostion, null, Color.White, 0, new Vector2(SpriteArray[3].Width / 2, SpriteArray[3].Height / 2), eyeScale,
                         SpriteEffects.None, 0f);
@@ -216,7 +216,7 @@ namespace Toy_Blast
                     yHelp = 180;
                     help_box_scale = 1f;
                     text_scale = 0.35f;
-                    DrawHand(x1, y1);
+                    DrawHand(help_row, help_col);
 
 
                     break;
