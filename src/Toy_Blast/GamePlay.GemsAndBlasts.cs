@@ -209,11 +209,11 @@ namespace Toy_Blast
                                         temp_move_index_matrix[k, j] = 0;
                                         break;
                                     }
-                                    // NotInNewElements returns true when a new block already
+                                    // InNewElements returns true when a new block already
                                     // targets this cell. When none does, the piece is registered
                                     // as a falling block and blanked in _matrix so it is not drawn
                                     // twice.
-                                    if (!NotInNewElements(x, j))
+                                    if (!InNewElements(x, j))
                                     {
                                         _list_of_new_created_blocks.Add(new NewBlock(x, j, countGap,true));
                                         _matrix[x, j] = "Blank";
@@ -279,7 +279,7 @@ namespace Toy_Blast
                     if (temp_calculation_matrix[j, k] == "Blank")
                     {
                         countGap = 1;
-                        if (!isFixedAvailable_In_Col(j, k) && !NotInNewElements(j, k))
+                        if (!isFixedAvailable_In_Col(j, k) && !InNewElements(j, k))
                         {
                             _list_of_new_created_blocks.Add(new NewBlock(j, k, countGap, false));
                         }
@@ -304,7 +304,7 @@ namespace Toy_Blast
 
         //To check whether a new block already exists at the particular position
 
-        private Boolean NotInNewElements(int row, int col)
+        private Boolean InNewElements(int row, int col)
         {
             for (int i = 0; i < _list_of_new_created_blocks.Count; i++)
             {
@@ -568,7 +568,7 @@ namespace Toy_Blast
 
                 // Cells already in the matched list are skipped, so overlapping blasts do not
                 // queue a cell twice.
-                if (_matrix[i, col] != "None" && _matrix[i, col] != "Blank" && !NotInMatchedBlocks(i, col))
+                if (_matrix[i, col] != "None" && _matrix[i, col] != "Blank" && !InMatchedBlocks(i, col))
                 {
                     _listOfMatchedBlock.Add(new Block(i, col, "Vertical_Blast" + bullet_number));
                     
@@ -625,7 +625,7 @@ namespace Toy_Blast
             for (int i = 0; i < cols; i++)
             {
 
-                if (_matrix[row, i] != "None" && _matrix[row, i] != "Blank" && !NotInMatchedBlocks(row, i))
+                if (_matrix[row, i] != "None" && _matrix[row, i] != "Blank" && !InMatchedBlocks(row, i))
                 {
                     _listOfMatchedBlock.Add(new Block(row, i, "Horizontal_Blast" + bullet_number));
                   
@@ -637,12 +637,12 @@ namespace Toy_Blast
         }
 
         /// <summary>
-        /// A bomb is only queued as a merge-power action when NotInMergedAction is false for the
+        /// A bomb is only queued as a merge-power action when InMergedAction is false for the
         /// cell.
         /// </summary>
         public void BombGemDeletion(int row, int col,bool canCheckForCollect)
         {
-            if (!NotInMergedAction(row, col))
+            if (!InMergedAction(row, col))
             {
                 _list_Of_Merge_Power.Add(new Merge_Power_Action(row, col, "Bomb","", -1 ,canCheckForCollect));
             }
@@ -677,7 +677,7 @@ namespace Toy_Blast
                             // once through DeleteBlockFromList.
                             _matrix[row, col] = "Blank";
                         }
-                            else if (!NotInMatchedBlocks(i, j))
+                            else if (!InMatchedBlocks(i, j))
                                 blastedBlocks.Add(new Block(i, j, "Bomb_Blast"));
 
                         
@@ -720,7 +720,7 @@ namespace Toy_Blast
 
                 for (int j = col - 2; j <= col + 2; j++)
                 {
-                    if (i >= 0 && i < rows && j >= 0 && j < cols && _matrix[i, j] != "None" && _matrix[i, j] != "Blank" && !_matrix[i,j].Contains("Move_Toy") && !NotInMatchedBlocks(i, j))
+                    if (i >= 0 && i < rows && j >= 0 && j < cols && _matrix[i, j] != "None" && _matrix[i, j] != "Blank" && !_matrix[i,j].Contains("Move_Toy") && !InMatchedBlocks(i, j))
                     {
                         _listOfMatchedBlock.Add(new Block(i, j, ""));
                         

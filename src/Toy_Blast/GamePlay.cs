@@ -298,8 +298,8 @@ namespace Toy_Blast
             return false;
         }
 
-        // True when the cell IS already queued.
-        private bool NotInMatchedBlocks(int row, int col)
+        // True when the cell is already queued.
+        private bool InMatchedBlocks(int row, int col)
         {
             for (int i = 0; i < _listOfMatchedBlock.Count; i++)
             {
@@ -311,8 +311,8 @@ namespace Toy_Blast
             return false;
         }
 
-        // True when the cell IS already winding up a blast.
-        private bool NotInMergedAction(int row, int col)
+        // True when the cell is already winding up a blast.
+        private bool InMergedAction(int row, int col)
         {
             for (int i = 0; i < _list_Of_Merge_Power.Count; i++)
             {
@@ -432,7 +432,7 @@ namespace Toy_Blast
                 int min_row = row, max_row = row, min_col = col, max_col = col;
                 foreach (Point cell in group)
                 {
-                    if (!NotInMatchedBlocks(cell.X, cell.Y))
+                    if (!InMatchedBlocks(cell.X, cell.Y))
                     {
                         _listOfMatchedBlock.Add(new Block(cell.X, cell.Y, "Match"));
                     }
