@@ -306,31 +306,30 @@ namespace Toy_Blast
         }
 
         /// <summary>
-        /// Portrait power-up tray. There are five slots 77 pixels apart, and the per-slot scales in
-        /// array must have one entry per slot. An empty stock shows the _assets[7] icon instead of
-        /// the count. An inactive slot shows the locked sprite _assets[19].
+        /// Portrait power-up tray. There are five slots 77 pixels apart, and slotScales must have
+        /// one entry per slot. An empty stock shows the _assets[7] icon instead of the count. An
+        /// inactive slot shows the locked sprite _assets[19].
         /// </summary>
         void DrawPower(GameTime gameTime)
         {
             spriteBatch.Draw(SpriteArray[4], new Vector2(Device_Width/2, 700), null, Color.White, 0,
                 new Vector2(SpriteArray[4].Width / 2, SpriteArray[4].Height / 2), 0.7f, SpriteEffects.None, 0);
-            float[] array = { 0.38f, 0.35f, 0.34f, 0.3f, 0.35f };
-            float s = 0;
+            float[] slotScales = { 0.38f, 0.35f, 0.34f, 0.3f, 0.35f };
             for (int i = 0; i < 5; i++)
             {
                 if (is_power_active[i])
                 {
-                    spriteBatch.Draw(_assets[14 + i], new Vector2(88 + i * 77 + s, 705), null, Color.White, 0,
-                        new Vector2(_assets[14 + i].Width / 2, _assets[14 + i].Height/2), array[i], SpriteEffects.None, 0);
+                    spriteBatch.Draw(_assets[14 + i], new Vector2(88 + i * 77, 705), null, Color.White, 0,
+                        new Vector2(_assets[14 + i].Width / 2, _assets[14 + i].Height/2), slotScales[i], SpriteEffects.None, 0);
                      if (Shared.MainPage._power_count[i] == 0)
-                        spriteBatch.Draw(_assets[7], new Vector2(97 + i * 77 + s, 710), null, Color.White, 0, new Vector2(0, 0), 0.65f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(_assets[7], new Vector2(97 + i * 77, 710), null, Color.White, 0, new Vector2(0, 0), 0.65f, SpriteEffects.None, 0);
                     else
-                        spriteBatch.DrawString(Bitmap_Font,Shared.MainPage._power_count[i]+"", new Vector2(93 + i * 76.5f + s, 707), Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(Bitmap_Font,Shared.MainPage._power_count[i]+"", new Vector2(93 + i * 76.5f, 707), Color.White, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
 
                 }
                 else
                 {
-                    spriteBatch.Draw(_assets[19], new Vector2(88 + i * 77 + s, 705), null, Color.White, 0, new Vector2(_assets[19].Width / 2, _assets[19].Height / 2), 0.6f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(_assets[19], new Vector2(88 + i * 77, 705), null, Color.White, 0, new Vector2(_assets[19].Width / 2, _assets[19].Height / 2), 0.6f, SpriteEffects.None, 0);
                 }
             }
             if (screenManager.Is_Any_Vidoe_Ad_Available())
@@ -362,23 +361,22 @@ namespace Toy_Blast
         void DrawPowerLandScape(GameTime gameTime)
         {
             spriteBatch.Draw(SpriteArray[4], new Vector2(710, Device_Height / 2), null, Color.White, MathHelper.ToRadians(90), new Vector2(SpriteArray[4].Width / 2, SpriteArray[4].Height / 2), new Vector2(0.7f, 0.79f), SpriteEffects.None, 0);
-            float[] array = { 0.38f, 0.35f, 0.34f, 0.3f, 0.35f };
-            float s = 0;
+            float[] slotScales = { 0.38f, 0.35f, 0.34f, 0.3f, 0.35f };
             for (int i = 0; i < 5; i++)
             {
                 if (is_power_active[i])
                 {
-                    spriteBatch.Draw(_assets[14 + i], new Vector2(705, 88 + i * 77 + s), null, Color.White, 0,
-                        new Vector2(_assets[14 + i].Width / 2, _assets[14 + i].Height / 2), array[i], SpriteEffects.None, 0);
+                    spriteBatch.Draw(_assets[14 + i], new Vector2(705, 88 + i * 77), null, Color.White, 0,
+                        new Vector2(_assets[14 + i].Width / 2, _assets[14 + i].Height / 2), slotScales[i], SpriteEffects.None, 0);
                     if (Shared.MainPage._power_count[i] == 0)
-                        spriteBatch.Draw(_assets[7], new Vector2(715, 95 + i * 77 + s), null, Color.White, 0, new Vector2(0, 0), 0.52f, SpriteEffects.None, 0);
+                        spriteBatch.Draw(_assets[7], new Vector2(715, 95 + i * 77), null, Color.White, 0, new Vector2(0, 0), 0.52f, SpriteEffects.None, 0);
                     else
-                        spriteBatch.DrawString(Bitmap_Font, Shared.MainPage._power_count[i] + "", new Vector2(712, 93 + i * 76.5f + s), Color.Orange, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
+                        spriteBatch.DrawString(Bitmap_Font, Shared.MainPage._power_count[i] + "", new Vector2(712, 93 + i * 76.5f), Color.Orange, 0, new Vector2(0, 0), 0.7f, SpriteEffects.None, 0);
 
                 }
                 else
                 {
-                    spriteBatch.Draw(_assets[19], new Vector2(705, 88 + i * 77 + s), null, Color.White, 0, new Vector2(_assets[19].Width / 2, _assets[19].Height / 2), 0.6f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(_assets[19], new Vector2(705, 88 + i * 77), null, Color.White, 0, new Vector2(_assets[19].Width / 2, _assets[19].Height / 2), 0.6f, SpriteEffects.None, 0);
                 }
             }
 
