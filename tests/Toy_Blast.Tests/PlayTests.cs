@@ -12,8 +12,8 @@ using Xunit;
 namespace Toy_Blast.Tests
 {
     /// <summary>
-    /// A level from the map's play panel to its end (issue 3): the five jobs through the real
-    /// game, then the rules of play they rest on. Boards are written in LevelMatrix's letters;
+    /// A level from the map's play panel to its end: what a player does there, through the real
+    /// game, then the rules of play that rests on. Boards are written in LevelMatrix's letters;
     /// '-' (and any cell left out) is a filler of cubes 1 and 2 in vertical pairs, and every
     /// column then drops cubes 6, so what was cleared can be told from what refilled.
     /// </summary>
