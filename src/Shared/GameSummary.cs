@@ -121,15 +121,15 @@ namespace Shared
                 }
 
                 DatabaseHelperClass _dbhelper = new DatabaseHelperClass();
-                tblStar _reply = _dbhelper.ReadLevelInfo(GamePlay.levelNumber);
+                tblStar levelInfo = _dbhelper.ReadLevelInfo(GamePlay.levelNumber);
 
                 starCount = GamePlay.starCount;
                 currentScore = GamePlay.levelScore;
-                if (_reply != null)
+                if (levelInfo != null)
                 {
                     // The stored best is read before this run's score is shown. Whether it already
                     // includes this run depends on when GamePlay saved it.
-                    best_score = Convert.ToInt32(_reply.Score);
+                    best_score = Convert.ToInt32(levelInfo.Score);
                 }
 
                 _coins.Clear();
@@ -320,24 +320,24 @@ namespace Shared
             spriteBatch.Draw(gameSummaryImage, Vector2(_tweenObject.Location.X + Device_Width / 2, Device_Height / 2), null, Color.White, 0, Vector2(gameSummaryImage.Width / 2, gameSummaryImage.Height / 2), 1, SpriteEffects.None, 0);
             spriteBatch.DrawString(Bitmap_Font, "Level " + GamePlay.levelNumber, Vector2((Device_Width - Bitmap_Font.MeasureString("Level " + GamePlay.levelNumber).Width * 0.85f) / 2, 148) + _tweenObject.Location, Color.White, 0f, Vector2(0, 0), 0.85f, SpriteEffects.None, 0);
 
-            spriteBatch.DrawString(Bitmap_Font, "LEVEL FAILED", Vector2((Device_Width - Bitmap_Font.MeasureString("LEVEL FAILED").Width * 1f) / 2 + _tweenObject.Location.X - 0, 220 + y_extra_gap_orientation), Color.White, 0f, Vector2(0, 0), 1, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Bitmap_Font, "LEVEL FAILED", Vector2((Device_Width - Bitmap_Font.MeasureString("LEVEL FAILED").Width * 1f) / 2 + _tweenObject.Location.X, 220 + y_extra_gap_orientation), Color.White, 0f, Vector2(0, 0), 1, SpriteEffects.None, 0);
 
             _sad_panda.Draw(spriteBatch, _tweenObject.Location.X + Device_Width / 2, Device_Height / 2 + 75);
-            Vector2 _YGap = _tweenObject.Location;
-            spriteBatch.Draw(LevelPage.Instance._textures[0], Vector2(Device_Width / 2, 505) + _YGap, null, Color.White, 0, Vector2(LevelPage.Instance._textures[0].Width / 2, LevelPage.Instance._textures[0].Height / 2), Vector2(1, 1.2f), SpriteEffects.None, 0);
+            Vector2 panelOffset = _tweenObject.Location;
+            spriteBatch.Draw(LevelPage.Instance._textures[0], Vector2(Device_Width / 2, 505) + panelOffset, null, Color.White, 0, Vector2(LevelPage.Instance._textures[0].Width / 2, LevelPage.Instance._textures[0].Height / 2), Vector2(1, 1.2f), SpriteEffects.None, 0);
             // Centres the row of targets at 75 pixels each. For example, 3 targets on a 480-wide
             // screen start at x = (480 - 225) / 2 = 127.5.
             float x = (Device_Width - (GamePlay.Instance._list_of_target.Count * 75)) / 2;
             for (int a = 0; a < GamePlay.Instance._list_of_target.Count; a++)
             {
-                GamePlay.Instance._list_of_target[a].Draw(spriteBatch, Vector2(x + a * 75, 480) + _YGap, 1.1f);
+                GamePlay.Instance._list_of_target[a].Draw(spriteBatch, Vector2(x + a * 75, 480) + panelOffset, 1.1f);
                 if (GamePlay.Instance._list_of_target[a].Level_display_count > 0)
                 {
-                    spriteBatch.Draw(GamePlay.Instance.SpriteArray[8], Vector2(x + a * 75, 508) + Vector2(62, 0) + _YGap, null, Color.White, 0, new Vector2(GamePlay.Instance.SpriteArray[8].Width / 2, GamePlay.Instance.SpriteArray[8].Height / 2), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(GamePlay.Instance.SpriteArray[8], Vector2(x + a * 75, 508) + Vector2(62, 0) + panelOffset, null, Color.White, 0, new Vector2(GamePlay.Instance.SpriteArray[8].Width / 2, GamePlay.Instance.SpriteArray[8].Height / 2), 0.75f, SpriteEffects.None, 0);
                 }
                 else
                 {
-                    spriteBatch.Draw(GamePlay.Instance.SpriteArray[9], Vector2(x + a * 75, 508) + Vector2(62, 0) + _YGap, null, Color.White, 0, new Vector2(GamePlay.Instance.SpriteArray[9].Width / 2, GamePlay.Instance.SpriteArray[9].Height / 2), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(GamePlay.Instance.SpriteArray[9], Vector2(x + a * 75, 508) + Vector2(62, 0) + panelOffset, null, Color.White, 0, new Vector2(GamePlay.Instance.SpriteArray[9].Width / 2, GamePlay.Instance.SpriteArray[9].Height / 2), 0.75f, SpriteEffects.None, 0);
                 }
             }
             // Only Home (0) and Retry (1) exist on a loss, so the loop covers the first two scale
@@ -362,7 +362,7 @@ namespace Shared
             spriteBatch.Draw(MainPage.Instance._fb_buttons[1], Rectangle((int)_tweenObject.Location.X + 100 + x_max_diff + 100 + 5, 520 + y_max_diff + 7, 70, 70), Color.White);
             spriteBatch.Draw(GamePlay.Instance._assets[33], Rectangle((int)_tweenObject.Location.X + 100 + x_max_diff + 200 - _scale[2], 520 + y_max_diff - _scale[2], 85 + 2 * _scale[2], 85 + 2 * _scale[2]), Color.White);
 
-            spriteBatch.DrawString(Bitmap_Font, "LEVEL COMPLETED", Vector2((Device_Width - Bitmap_Font.MeasureString("LEVEL COMPLETED").Width * 0.9f) / 2 + _tweenObject.Location.X - 0, 370 + y_extra_gap_orientation), Color.White, 0f, Vector2(0, 0), 0.9f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Bitmap_Font, "LEVEL COMPLETED", Vector2((Device_Width - Bitmap_Font.MeasureString("LEVEL COMPLETED").Width * 0.9f) / 2 + _tweenObject.Location.X, 370 + y_extra_gap_orientation), Color.White, 0f, Vector2(0, 0), 0.9f, SpriteEffects.None, 0);
 
             // The score block sits 50 below the other completed-screen items, plus Initial_YGap.
             y_max_diff = y_max_diff + 50;
@@ -425,9 +425,9 @@ namespace Shared
 
                             Timeline.createParallel()
                                 .beginParallel()
-                                .beginSequence().push(Tween.to(_coins[a], 3, 0.5f).target(1.2f, 1.2f).ease(TweenEngine.TweenEquations.easeNone))
-                                .push(Tween.to(_coins[a], 3, 1).target(1f, 1f).ease(TweenEngine.TweenEquations.easeNone)).end()
-                                .push(Tween.to(_coins[a], 1, 1.5f).target(47, 44).ease(TweenEngine.TweenEquations.easeInBack)).end()
+                                .beginSequence().push(Tween.to(_coins[a], Anim.SCALE, 0.5f).target(1.2f, 1.2f).ease(TweenEngine.TweenEquations.easeNone))
+                                .push(Tween.to(_coins[a], Anim.SCALE, 1).target(1f, 1f).ease(TweenEngine.TweenEquations.easeNone)).end()
+                                .push(Tween.to(_coins[a], Anim.POSITION_XY, 1.5f).target(47, 44).ease(TweenEngine.TweenEquations.easeInBack)).end()
                                 .Delay(time).start(screenManager.tweenManager);
                             time += 0.2f;
                         }

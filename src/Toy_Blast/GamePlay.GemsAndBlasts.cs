@@ -68,7 +68,7 @@ namespace Toy_Blast
             {
                 imageName = _image_mapping_data[_matrix[i, j]].image_name;
                 textureIndex = _image_mapping_data[_matrix[i, j]].texture_index;
-                spriteBatch.Draw(LevelPage.Instance._textures[textureIndex], Vector2(leftGap + j * imageWidth + imageWidth / 2, upperGap + i * imageHeight + imageHeight / 2), _sprites[imageName]._source, ColorUpdate(255,255,255,255), _sprites[imageName].angle, _sprites[imageName].center, imageScale, SpriteEffects.None, 0);
+                spriteBatch.Draw(LevelPage.Instance._textures[textureIndex], Vector2(leftGap + j * imageWidth + imageWidth / 2, upperGap + i * imageHeight + imageHeight / 2), _sprites[imageName]._source, Color.White, _sprites[imageName].angle, _sprites[imageName].center, imageScale, SpriteEffects.None, 0);
                 if (_crystal_animation[i, j] != "") {
                     imageName = _image_mapping_data[_crystal_animation[i, j]].image_name;
                     textureIndex = _image_mapping_data[_crystal_animation[i, j]].texture_index;
@@ -108,30 +108,30 @@ namespace Toy_Blast
 		/// Draws one piece at any screen position rather than at a board cell. bomb_count is −1 for
 		/// pieces with no timer.
 		/// </summary>
-		private void GemsTypeDrawForNoMoreMatch(string matrixIndex, int row, int col, Vector2 _position, int bomb_count)
+		private void GemsTypeDrawForNoMoreMatch(string pieceName, int row, int col, Vector2 _position, int bomb_count)
 		{
-			string imageName = _image_mapping_data[matrixIndex].image_name;
-			int textureIndex = _image_mapping_data[matrixIndex].texture_index;
-			float imageScale = _image_mapping_data[matrixIndex].scale * scale_for_orientation;
+			string imageName = _image_mapping_data[pieceName].image_name;
+			int textureIndex = _image_mapping_data[pieceName].texture_index;
+			float imageScale = _image_mapping_data[pieceName].scale * scale_for_orientation;
 			if (bomb_count != -1) {
-				imageName = "Timer_" + _image_mapping_data[matrixIndex].image_name;
+				imageName = "Timer_" + _image_mapping_data[pieceName].image_name;
 				textureIndex = 13;
 				spriteBatch.Draw(LevelPage.Instance._textures[textureIndex], _position, _sprites[imageName]._source, Color.White, _sprites[imageName].angle, _sprites[imageName].center, 0.52f * scale_for_orientation, SpriteEffects.None, 0);
 				string movesText = (bomb_count).ToString();
 				// Same rule as on the board: the trailing digit of the piece string is a 1-based
 				// index into the timer colours.
-				int colorNumber = Convert.ToInt32(matrixIndex[matrixIndex.Length - 1].ToString());
+				int colorNumber = Convert.ToInt32(pieceName[pieceName.Length - 1].ToString());
 				// The _position passed in is the cell centre, so half a cell is subtracted to get
 				// back to the top-left. The text also gets an extra 2 px to the left and a 10 ×
 				// scale (not 12) downward nudge.
 				spriteBatch.DrawString(Bitmap_Font, movesText, _position +Vector2((imageWidth - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(movesText).Width) / 2-2-(imageWidth/2), (imageHeight - 0.45f * scale_for_orientation * Bitmap_Font.MeasureString(movesText).Height) / 2 + 10 * scale_for_orientation- (imageHeight/2)), _timer_bomb_moves_color_actual[colorNumber - 1], 0, new Vector2(0, 0), 0.45f * scale_for_orientation, SpriteEffects.None, 0);
 
 			}
-			else if (matrixIndex.Contains("Crystal"))
+			else if (pieceName.Contains("Crystal"))
 			{
-				imageName = _image_mapping_data[matrixIndex].image_name;
-				textureIndex = _image_mapping_data[matrixIndex].texture_index;
-				spriteBatch.Draw(LevelPage.Instance._textures[textureIndex], _position, _sprites[imageName]._source, ColorUpdate(255, 255, 255, 255), _sprites[imageName].angle, _sprites[imageName].center, imageScale, SpriteEffects.None, 0);
+				imageName = _image_mapping_data[pieceName].image_name;
+				textureIndex = _image_mapping_data[pieceName].texture_index;
+				spriteBatch.Draw(LevelPage.Instance._textures[textureIndex], _position, _sprites[imageName]._source, Color.White, _sprites[imageName].angle, _sprites[imageName].center, imageScale, SpriteEffects.None, 0);
 				
 			}
 			else
@@ -204,7 +204,7 @@ namespace Toy_Blast
                                 {
                                     // A piece whose name starts with "F" blocks the column: the
                                     // blank is marked 0 and nothing above it falls into it.
-                                    if ((temp_calculation_matrix[x, j][0].ToString() + "") == "F")
+                                    if (temp_calculation_matrix[x, j][0] == 'F')
                                     {
                                         temp_move_index_matrix[k, j] = 0;
                                         break;
@@ -249,7 +249,7 @@ namespace Toy_Blast
                         {
                             // Only pieces whose name starts with "M" are moved, and only into a
                             // cell that is still blank in the copy.
-                            if ((temp_calculation_matrix[j, k][0].ToString() + "") == "M" && temp_calculation_matrix[j + temp_move_index_matrix[j, k] % 10, k] == "Blank")
+                            if (temp_calculation_matrix[j, k][0] == 'M' && temp_calculation_matrix[j + temp_move_index_matrix[j, k] % 10, k] == "Blank")
                             {
                                 temp_calculation_matrix[j + temp_move_index_matrix[j, k] % 10, k] = temp_calculation_matrix[j, k];
                                 temp_calculation_matrix[j, k] = "Blank";
@@ -322,7 +322,7 @@ namespace Toy_Blast
         {
             for (int i = _row - 1; i >= 0; i--)
             {
-                if ((_matrix[i, _col][0].ToString() + "") == "F")
+                if (_matrix[i, _col][0] == 'F')
                     return true;
             
             }
@@ -340,7 +340,7 @@ namespace Toy_Blast
         {
             //tween move with col on rainbow
             if (type==0) {
-                Timeline _Timelines_object = Timeline.createParallel()
+                Timeline timeline = Timeline.createParallel()
                 .beginParallel()
                 .beginSequence()
                 .push(Tween.to(_tweenObject, Anim.SCALE, 0.5f)
@@ -354,8 +354,8 @@ namespace Toy_Blast
                 .target(pos.X, pos.Y)
                 .ease(TweenEquations.easeInBack))
                 .end();
-                _Timelines_object.Delay(delay* 0.05f);
-                _Timelines_object.start(screenManager.tweenManager);
+                timeline.Delay(delay* 0.05f);
+                timeline.start(screenManager.tweenManager);
             } 
             // tween move without col on row
             else if (type == 3) {
@@ -370,7 +370,7 @@ namespace Toy_Blast
                 .ease(TweenEquations.easeInBack).Delay(delay).start(screenManager.tweenManager);
             }
             else if (type == 4) {
-                Timeline _Timelines_object = Timeline.createParallel()
+                Timeline timeline = Timeline.createParallel()
                 .beginParallel()
                 .beginSequence()
                 .push(Tween.to(_tweenObject, Anim.SCALE, 0.75f)
@@ -388,8 +388,8 @@ namespace Toy_Blast
                 .ease(TweenEquations.easeInBack))
                 .end();
 
-                _Timelines_object.Delay(delay * 0.1f);
-                _Timelines_object.start(screenManager.tweenManager);
+                timeline.Delay(delay * 0.1f);
+                timeline.start(screenManager.tweenManager);
             }
             // startup tween
             else {
@@ -729,9 +729,9 @@ namespace Toy_Blast
 
                 }
             }
-            // The i--, i++ pair leaves i at 0, so the list is emptied from the front. This
-            // includes entries that were queued before this call.
-            for (int i = 0; i < _listOfMatchedBlock.Count; i--, i++)
+            // i stays at 0, so the list is emptied from the front. This includes entries that
+            // were queued before this call.
+            for (int i = 0; i < _listOfMatchedBlock.Count; )
             {
                 _listOfMatchedBlock[i].DeleteBlockFromList(_listOfMatchedBlock[i].Row, _listOfMatchedBlock[i].Col,false);
                 _listOfMatchedBlock.RemoveAt(i);
