@@ -566,8 +566,7 @@ namespace Shared
 			if(screenManager._activiy.profilePicture!=null && screenManager._activiy.profilePicture.Width > 25 &&
 				screenManager._activiy.profilePicture.Height > 25){
 				textIcon = screenManager._activiy.profilePicture;
-				float _scale = (_textures [15].Width*0.45f);
-				ICON_SCALE = _scale/screenManager._activiy.profilePicture.Width;
+				ICON_SCALE = _textures [15].Width*0.45f/screenManager._activiy.profilePicture.Width;
 			}
 				
 			actualLevel = MainPage.LevelNumber;
@@ -652,17 +651,15 @@ namespace Shared
 		public void Load_Files_Per_Mode()
 		{
 			GamePlay._sprites.Clear();
-			SpriteReader.PList temppL = new SpriteReader.PList ();
-			SpriteReader.PList temppl_frame= new SpriteReader.PList();
 			string[] filePathList = {"_images.xml","animation.xml","numbers.xml"};
 			for(int i=0;i<filePathList.Length;i++){
-				SpriteReader.PList filePathList_temppl = new SpriteReader.PList();
-				filePathList_temppl.Load(filePathList[i]);
-				temppl_frame = (SpriteReader.PList)filePathList_temppl["frames"];
-				foreach (KeyValuePair<string, object> item in temppl_frame)
+				SpriteReader.PList plist = new SpriteReader.PList();
+				plist.Load(filePathList[i]);
+				SpriteReader.PList frames = (SpriteReader.PList)plist["frames"];
+				foreach (KeyValuePair<string, object> item in frames)
 				{
 					string dictKey = item.Key.Replace(".png","");
-					SpriteReader.PList entryDict = (SpriteReader.PList)temppl_frame[item.Key];
+					SpriteReader.PList entryDict = (SpriteReader.PList)frames[item.Key];
 					string textureRect = (string)entryDict["frame"];
 					bool rotatedTexture = (bool)entryDict["rotated"];
 					if(filePathList[i]=="bubble_animation.xml")
@@ -684,17 +681,15 @@ namespace Shared
 		/// </summary>
 		private void LoadNewPlist()
 		{
-			SpriteReader.PList temppl_frame= new SpriteReader.PList();
-			SpriteReader.PList new_pl = new SpriteReader.PList ();
 			string[] filePathList = {"480X320_3.xml"};
 			for(int i=0;i<filePathList.Length;i++){
-				SpriteReader.PList files_list = new SpriteReader.PList();
-				files_list.Load(filePathList[i]);
-				new_pl = (SpriteReader.PList)files_list["frames"];
-				foreach (KeyValuePair<string, object> item in new_pl)
+				SpriteReader.PList plist = new SpriteReader.PList();
+				plist.Load(filePathList[i]);
+				SpriteReader.PList frames = (SpriteReader.PList)plist["frames"];
+				foreach (KeyValuePair<string, object> item in frames)
 				{
 					string dictKey = item.Key.Replace(".png","");
-					SpriteReader.PList entryDict = (SpriteReader.PList)new_pl[item.Key];
+					SpriteReader.PList entryDict = (SpriteReader.PList)frames[item.Key];
 					string textureRect = (string)entryDict["textureRect"];
 					bool rotatedTexture = (bool)entryDict["textureRotated"];
 					GamePlay._sprites.Add(dictKey, new SpriteReader.SpriteFrame(textureRect,rotatedTexture,false,false));
@@ -830,10 +825,10 @@ namespace Shared
 				{
 					spriteBatch.Draw (_level_button, _levelPositions [i] + new Vector2(0,CurrentYCord), new Rectangle(0,133,134,95), Color.White, 0f,  new Vector2(67,47.5f),level_button_scale,SpriteEffects.None, 0f);
 				}
-				string x = (number).ToString ();
+				string numberText = number.ToString ();
 				// The label is moved left about 5 px per digit so numbers of different lengths
 				// stay roughly centred.
-				spriteBatch.DrawString (gameFont, x, _levelPositions [i] + new Vector2(0,CurrentYCord) - new Vector2(5*(x).Length,19), Color.White, 0.0f, new Vector2 (0, 0), level_button_scale - 0.05f, SpriteEffects.None, 0f);
+				spriteBatch.DrawString (gameFont, numberText, _levelPositions [i] + new Vector2(0,CurrentYCord) - new Vector2(5*numberText.Length,19), Color.White, 0.0f, new Vector2 (0, 0), level_button_scale - 0.05f, SpriteEffects.None, 0f);
 
 			}
 		}
@@ -906,8 +901,6 @@ namespace Shared
                     spriteBatch.Draw(_textures[14], new Vector2(175 + i*65,507) + y_offset, null, Color.White, 0f, new Vector2(_textures[14].Width/2, _textures[14].Height /2),1f + scale_level,SpriteEffects.None, 0f);
                 }
             }
-            int button_width = MainPage.Instance.button.Width;
-            int button_height = MainPage.Instance.button.Height;
             spriteBatch.Draw(_textures[10], new Vector2(_close_button_position.X, _close_button_position.Y) + _tweenObject.Location, Color.White);
             spriteBatch.Draw(MainPage.Instance.button, new Vector2(Device_Width / 2, play_button_y) + _tweenObject.Location, null, Color.White, 0f, new Vector2(MainPage.Instance.button.Width / 2, MainPage.Instance.button.Height / 2), _scale_button, SpriteEffects.None, 0f);
         }
@@ -1010,8 +1003,6 @@ namespace Shared
 					spriteBatch.Draw (_textures[14], new Vector2(158 + i*80,497)+ y_offset, null, Color.White, 0f, new Vector2(_textures[14].Width/2, _textures[14].Height /2),0.55f + scale_level,SpriteEffects.None, 0f);
 				}
 			}
-			int button_width = MainPage.Instance.button.Width;
-			int button_height = MainPage.Instance.button.Height;
 			spriteBatch.Draw (_textures[10],new Vector2(_close_button_position.X  , _close_button_position.Y) + _tweenObject.Location, Color.White);
 		 	spriteBatch.Draw (MainPage.Instance.button, new Vector2(Device_Width /2,play_button_y) + _tweenObject.Location, null, Color.White, 0f, new Vector2(MainPage.Instance.button.Width /2, MainPage.Instance.button.Height /2) ,_scale_button,SpriteEffects.None, 0f);
 			spriteBatch.DrawString (NEW_FONT, "PLAY", new Vector2((Device_Width-(_scale_button-0.2f)*NEW_FONT.MeasureString("PLAY").Width)/2,play_button_y - 15) + _tweenObject.Location, Color.White, 0f, new Vector2 (0, 0), _scale_button - 0.2f, SpriteEffects.None, 0);
@@ -1119,7 +1110,7 @@ namespace Shared
 									button_width = (int)( _textures[2].Width*0.6f);
 									button_height = (int)( _textures[2].Height*0.6f);
 									for(int i=0;i<3;i++){
-										if(screenManager.checkPoints(new Rectangle(158 + i*80 - button_width/2,507 - +button_height/2+(int)_tweenObject.Location.Y,button_width,button_height+15))){
+										if(screenManager.checkPoints(new Rectangle(158 + i*80 - button_width/2,507 - button_height/2+(int)_tweenObject.Location.Y,button_width,button_height+15))){
 											// A booster with stock toggles its selection. An
 											// unlocked booster with none opens the purchase
 											// screen. Its id there is offset by 5 (5, 6 or 7).
@@ -1136,8 +1127,8 @@ namespace Shared
 								}
 								else
 								{
-									button_width = (int)( _textures[2].Width*1f);
-									button_height = (int)( _textures[2].Height*1f);
+									button_width = _textures[2].Width;
+									button_height = _textures[2].Height;
 									for(int i=0;i<3;i++){
 										if(screenManager.checkPoints(new Rectangle(335 + i*65 - button_width/2,347 - button_height/2+(int)_tweenObject.Location.Y,button_width,button_height))){
 											if(_power_count[i] > 0){
@@ -1226,15 +1217,15 @@ namespace Shared
             // The marker and its walk-in animation appear only when the displayed episode holds
             // the player's newest level. On every other episode the marker is hidden by setting
             // icon_transparency to 0.
-            int temp_level_number = initialNumber_of_page + actualLevel;
-            Vector2 _prev;
-            _prev = new Vector2(0, 0);
+            int markerLevelNumber = initialNumber_of_page + actualLevel;
+            Vector2 markerStart;
+            markerStart = new Vector2(0, 0);
             // Only 16 map layouts exist, so episodes wrap around: episode 17 reuses layout 0, the
             // same as episode 1. Each layout must hold at least as many positions as the episode
             // it serves has levels, because DrawLevel and checkTapping index it up to Max_Level -
             // 1.
             AddLevelPositions((current_episode - 1) % 16);
-            if (temp_level_number == MainPage.LevelNumber)
+            if (markerLevelNumber == MainPage.LevelNumber)
             {
                 icon_transparency = 1;
                 is_first_time = true;
@@ -1242,19 +1233,19 @@ namespace Shared
                 // spot and the tween does not visibly move.
                 if (actualLevel == 1)
                 {
-                    _prev = _levelPositions[actualLevel - 1] + new Vector2(0, CurrentYCord - 60);
+                    markerStart = _levelPositions[actualLevel - 1] + new Vector2(0, CurrentYCord - 60);
                     iconFinal = _levelPositions[actualLevel - 1] + new Vector2(0, CurrentYCord - 60);
                 }
                 else
                 {
                     iconFinal = _levelPositions[actualLevel - 1] + new Vector2(0, CurrentYCord - 60);
-                    _prev = _levelPositions[actualLevel - 2] + new Vector2(0, CurrentYCord - 60);
+                    markerStart = _levelPositions[actualLevel - 2] + new Vector2(0, CurrentYCord - 60);
                 }
                 // Any running tween on the marker is killed before it is restarted. Otherwise
                 // switching episodes quickly would leave two tweens driving _icon_move at once.
                 screenManager.tweenManager.killTarget(_icon_move);
                 _icon_move.Equation = TweenEquations.easeNone;
-                _icon_move.Location = _prev;
+                _icon_move.Location = markerStart;
                 screenManager.UpdateTween(_icon_move, 2, 1f, iconFinal);
             }
             else
