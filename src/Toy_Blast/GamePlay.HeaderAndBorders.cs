@@ -174,7 +174,7 @@ namespace Toy_Blast
                     // earned in order 0, 1, 2.
                     _star_anim.Add(new Xml_Animation(0, 0, "star_anim", true));
                     starImage[i] = 0;
-                    _supernova_particle_effects.Add(new Code_Files.SuperNova_Particle_Effect("game_star", new Vector2(_star_xy[i].X, _star_xy[i].Y)));
+                    _supernova_particle_effects.Add(new Code_Files.SuperNova_Particle_Effect("game_star", _star_xy[i]));
                     if (i == 0)
                     {
                         GamePlay.stepSize = 0.3f * GamePlay.stepSize;
@@ -185,17 +185,17 @@ namespace Toy_Blast
 
         /// <summary>
         /// _tweenObject drives two values here: Location.Y is the dimming alpha, and Location.X is
-        /// the vertical slide offset of the panel. target_Location_Temp has 4 slots, so more than 4
-        /// goals would index out of range.
+        /// the vertical slide offset of the panel. goal_slots has 4 entries, so more than 4 goals
+        /// would index out of range.
         /// </summary>
         private void DrawGoalAlertScreen()
         {
             spriteBatch.Draw(screenManager.blank, new Rectangle(0, 0, Device_Width, Device_Height), Color.Black * _tweenObject.Location.Y);
-            Vector2[] target_Location_Temp = new Vector2[4];
-            target_Location_Temp[0] = new Vector2(300, 130);
-            target_Location_Temp[1] = new Vector2(370, 130);
-            target_Location_Temp[2] = new Vector2(310, 190);
-            target_Location_Temp[3] = new Vector2(380, 190);
+            Vector2[] goal_slots = new Vector2[4];
+            goal_slots[0] = new Vector2(300, 130);
+            goal_slots[1] = new Vector2(370, 130);
+            goal_slots[2] = new Vector2(310, 190);
+            goal_slots[3] = new Vector2(380, 190);
 
             // This overwrites _assets[0] with the goal panel sprite as a side effect.
             _assets[0] = SpriteArray[29];
@@ -210,10 +210,10 @@ namespace Toy_Blast
 
             for (int i = 0; i < _list_of_target.Count; i++)
             {
-                _list_of_target[i].Draw(spriteBatch, target_Location_Temp[i] + new Vector2(xPos, yPos), 1f);
+                _list_of_target[i].Draw(spriteBatch, goal_slots[i] + new Vector2(xPos, yPos), 1f);
                 // Centres the count in a 50-pixel slot at 0.6 scale. For example, a text width of
                 // 20 gives 14 + (50 - 12) / 2 = 33 pixels from the slot's left.
-                spriteBatch.DrawString(Bitmap_Font, _list_of_target[i]._level_display_count + "", new Vector2(target_Location_Temp[i].X + xPos + 14 + (50 - 0.6f * Bitmap_Font.MeasureString(_list_of_target[i]._level_display_count + "").Width) / 2, target_Location_Temp[i].Y + yPos + 30), Color.White, 0,
+                spriteBatch.DrawString(Bitmap_Font, _list_of_target[i]._level_display_count + "", new Vector2(goal_slots[i].X + xPos + 14 + (50 - 0.6f * Bitmap_Font.MeasureString(_list_of_target[i]._level_display_count + "").Width) / 2, goal_slots[i].Y + yPos + 30), Color.White, 0,
                              new Vector2(0, 0), 0.6f, SpriteEffects.None, 0);
             }
         }
@@ -250,8 +250,8 @@ namespace Toy_Blast
             #endregion
 
 
-            #region Girl
-            DrawGirl();
+            #region Panda
+            DrawPanda();
             #endregion
 
 
@@ -274,14 +274,14 @@ namespace Toy_Blast
             {
                 if (starImage[i] == 1)
                 {
-                    spriteBatch.Draw(Shared.LevelPage.star[1], new Vector2(_star_xy[i].X, _star_xy[i].Y), null, Color.White,
+                    spriteBatch.Draw(Shared.LevelPage.star[1], _star_xy[i], null, Color.White,
         0, new Vector2(Shared.LevelPage.star[starImage[i]].Width / 2, Shared.LevelPage.star[starImage[i]].Height / 2),
         0.12f, SpriteEffects.None, 0);               }
             }
 
             for (int i = 0; i < _star_anim.Count; i++)
             {
-                _star_anim[i].Draw(spriteBatch, 0, new Vector2(_star_xy[i].X, _star_xy[i].Y), 0.35f);
+                _star_anim[i].Draw(spriteBatch, 0, _star_xy[i], 0.35f);
             }
             #endregion
 
@@ -300,7 +300,7 @@ namespace Toy_Blast
             DrawPower(gameTime);
         }
 
-        void DrawGirl()
+        void DrawPanda()
         {
             panda_game.Draw(spriteBatch, 240f, 148f);
         }
@@ -390,11 +390,11 @@ namespace Toy_Blast
         }
 
         /// <summary>
-        /// Fires the first special gem found, scanning from the top row. With isColorGem false it
+        /// Fires the first special gem found, scanning from the top row. With fireAll false it
         /// stops after one; with true it fires every special gem on the board. canGoFurther is
         /// cleared before each blast.
         /// </summary>
-        void FinalTryAnimation(bool isColorGem = false)
+        void FinalTryAnimation(bool fireAll = false)
         {
 
             for (int i = 0; i < rows; i++)
@@ -405,21 +405,21 @@ namespace Toy_Blast
                     {
                         canGoFurther = false;
                         HorizontalGemRowBlast(i, j, false, true, true, 8);
-                        if (isColorGem == false)
+                        if (fireAll == false)
                         { return; }
                     }
                     else if (_matrix[i, j] == "Move_Vertical_Blast")
                     {
                         canGoFurther = false;
                         VerticalGemColumnBlast(i, j, false, true, true, 8);
-                        if (isColorGem == false)
+                        if (fireAll == false)
                         { return; }
                     }
                     else if (_matrix[i, j] == "Move_Bomb_Blast")
                     {
                         canGoFurther = false;
                         BombGemDeletion(i, j, false);
-                        if (isColorGem == false)
+                        if (fireAll == false)
                         { return; }
                     }
                 }
@@ -607,7 +607,7 @@ namespace Toy_Blast
         /// Matches any cell value containing "Move_Block", which is broader than CheckSimpleBlock's
         /// six exact names.
         /// </summary>
-        private bool CheckIndex(int i, int j)
+        private bool IsCubeAt(int i, int j)
         {
             if (_matrix[i, j].Contains("Move_Block"))
             {

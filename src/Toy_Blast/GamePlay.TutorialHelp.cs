@@ -369,7 +369,7 @@ namespace Toy_Blast
                                 // identical to how it is drawn in normal play.
                                 spriteBatch.Draw(_assets[_image_mapping_data["Bubble"].texture_index],
                                     Vector2(leftGap + j * imageWidth + imageWidth / 2, upperGap + i * imageHeight + imageHeight / 2),
-                                    new Rectangle?(_sprites[_image_mapping_data["Bubble"].image_name]._source),
+                                    _sprites[_image_mapping_data["Bubble"].image_name]._source,
                                     Color.White,
                                     _sprites[_image_mapping_data["Bubble"].image_name].angle,
                                     _sprites[_image_mapping_data["Bubble"].image_name].center,
@@ -568,7 +568,7 @@ namespace Toy_Blast
                                 var texture_key = _image_mapping_data[_matrix[i, j]].texture_index;
                                 spriteBatch.Draw(_assets[texture_key],
                                     Vector2(leftGap + j * imageWidth + imageWidth / 2, upperGap + i * imageHeight + imageHeight / 2),
-                                    new Rectangle?(_sprites[sprite_key]._source),
+                                    _sprites[sprite_key]._source,
                                     Color.White,
                                     _sprites[sprite_key].angle + MathHelper.ToRadians(90),
                                     _sprites[sprite_key].center, Vector2(_image_mapping_data[_matrix[i, j]].scale * scale_for_orientation, _image_mapping_data[_matrix[i, j]].scale * 1.1f * scale_for_orientation), SpriteEffects.None, 0f);
@@ -758,8 +758,8 @@ namespace Toy_Blast
                     spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black*0.75f);
                     // DrawUpperLayer is used here rather than a full draw, so only the top layer
                     // of each fixed item is raised above the dim.
-                    foreach (var fixedItems in _list_of_fixed_items)
-                        fixedItems.DrawUpperLayer(spriteBatch);
+                    foreach (var fixedItem in _list_of_fixed_items)
+                        fixedItem.DrawUpperLayer(spriteBatch);
 
                     help_string = "Watch out! The Spider#generates web and it#can not be cleared!";
 
@@ -1040,8 +1040,8 @@ namespace Toy_Blast
 
                 case 58:
                     spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black*0.75f);
-                    foreach (var fixedItems in _listOfStatue)
-                        fixedItems.Draw(spriteBatch);
+                    foreach (var fixedItem in _listOfStatue)
+                        fixedItem.Draw(spriteBatch);
 
                     help_string = "Use Rocket or Bomb#three times to break#the stone and collect#a Ring!";
 
@@ -1090,8 +1090,8 @@ namespace Toy_Blast
             var image_height = (int) (SpriteArray[5].Height*help_box_scale);
             // Line pitch is the scaled height of one glyph plus 10% spacing. It is measured on "W"
             // rather than on each line, so every line gets the same pitch. With the default
-            // text_scale of 0.40 and a 50-pixel glyph, font_size is 0.40 * 50 * 1.1 = 22.
-            var font_size = text_scale*NEW_FONT.MeasureString("W").Height*1.1f;
+            // text_scale of 0.40 and a 50-pixel glyph, line_height is 0.40 * 50 * 1.1 = 22.
+            var line_height = text_scale*NEW_FONT.MeasureString("W").Height*1.1f;
             // The text area starts 210 by 50 pixels from the box corner before scaling. At scale
             // 0.8 this is 168 by 40.
             var xAxis = 210f*help_box_scale;
@@ -1109,13 +1109,13 @@ namespace Toy_Blast
             {
                 // Each line is centred on its own inside a width-by-height area offset by (xAxis,
                 // yAxis) from the box corner. The whole block is centred vertically in that area.
-                // For example, with scale 1, 3 lines and font_size 22, the first line sits at
+                // For example, with scale 1, 3 lines and line_height 22, the first line sits at
                 // yHelp + 50 + (130 - 66) / 2 = yHelp + 82. The next lines follow at +22 and +44.
                 // MeasureString gives unscaled size, so it is multiplied by text_scale to match
                 // the scale passed to DrawString.
                 spriteBatch.DrawString(NEW_FONT, lines[index],
                     Vector2(xHelp + xAxis + (width - text_scale*NEW_FONT.MeasureString(lines[index]).Width)/2f,
-                        yHelp + yAxis + (height - lines.Length*font_size)/2f + index*font_size), Color.White, 0.0f, Vector2(0, 0), text_scale, SpriteEffects.None, 0f);
+                        yHelp + yAxis + (height - lines.Length*line_height)/2f + index*line_height), Color.White, 0.0f, Vector2(0, 0), text_scale, SpriteEffects.None, 0f);
             }
 
             // The Continue button is right-aligned to the box's right edge. It is pushed down so

@@ -196,7 +196,7 @@ namespace Toy_Blast
             {
                 LevelPage.camefromLevelPage = false;
                 string[] power = { MainPage.ran.Next(2) == 0 ? "Move_Horizontal_Blast" : "Move_Vertical_Blast", "Move_Bomb_Blast", "Move_Color_Blast_" + (MainPage.ran.Next(colors) + 1) };
-                List<Point> cubes = Cells(CheckIndex);
+                List<Point> cubes = Cells(IsCubeAt);
                 for (int i = 0; i < power.Length; i++)
                 {
                     if (LevelPage.Instance.selected_power[i] && cubes.Count > 0)
@@ -613,7 +613,7 @@ namespace Toy_Blast
 
         void BonusMoves()
         {
-            List<Point> cubes = Cells(CheckIndex);
+            List<Point> cubes = Cells(IsCubeAt);
             for (; moves > 0 && cubes.Count > 0; moves--)
             {
                 Point cell = cubes[MainPage.ran.Next(cubes.Count)];
