@@ -37,7 +37,7 @@ namespace TweenEngine
 
     public class Tween : BaseTween
     {
-        readonly object obj;
+        readonly object targetObject;
         readonly int type;
         readonly float duration;
         readonly float[] from = new float[4], end = new float[4], values = new float[4];
@@ -48,7 +48,7 @@ namespace TweenEngine
 
         Tween(object target, int tweenType, float seconds)
         {
-            obj = target;
+            targetObject = target;
             type = tweenType;
             duration = seconds;
         }
@@ -110,7 +110,7 @@ namespace TweenEngine
             {
                 return dt;
             }
-            TweenAccessor accessor = (TweenAccessor)obj;
+            TweenAccessor accessor = (TweenAccessor)targetObject;
             if (!begun)
             {
                 begun = true;
@@ -140,7 +140,7 @@ namespace TweenEngine
 
         internal override void Kill(object target)
         {
-            if (obj == target)
+            if (targetObject == target)
             {
                 killed = true;
             }
